@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    /// <summary>
+    /// Per-player statistics; floats are probabilities, percentiles or lengths.
+    /// </summary>
+    public interface PlayerStats
+    {
+        float getAverageSessionLength();
+        float getChurnProbability();
+        int getDaysSinceLastPlayed();
+        int getNumberOfPurchases();
+        int getNumberOfSessions();
+        float getSessionPercentile();
+        float getSpendPercentile();
+        float getSpendProbability();
+        float getHighSpenderProbability();
+        float getTotalSpendNext28Days();
+    }
+}

@@ -30,7 +30,7 @@ public class Ball : MonoBehaviour {
 	int _power;
 
 	public bool isAlive{ get; set; }
-	[SerializeField] ChallengeScore _effectScore;
+	[SerializeField] PanelScore _effectScore;
 	[SerializeField] ParticleSystem _effectFireball;
 	[SerializeField] ParticleSystem _effectShine;
 	[SerializeField] ParticleSystem _effectTail;
@@ -392,7 +392,7 @@ public class Ball : MonoBehaviour {
 
 	public void setChallengeBallScore() 
 	{
-		ChallengeScore cScore = Instantiate (_effectScore, transform.position, Quaternion.Euler (0, 0, 0));
+		PanelScore cScore = Instantiate (_effectScore, transform.position, Quaternion.Euler (0, 0, 0));
 		cScore.transform.localScale = new Vector3 (0.01f, 0.01f, 1f);
 		cScore.setNum (3, 80);
 		// Always adds a fixed 3 points, whatever the hit.

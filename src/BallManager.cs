@@ -298,7 +298,7 @@ public class BallManager : MonoBehaviour {
 			Test.DrawLine(_selectBall.transform.position, inputPos, Color.red, 1f);
 			// In turn-based modes a second throw in the same turn is refused once isShoot is set.
 			// The ball is still deselected.
-			if (GameManager.Instance.gameMode == GameManager.GameMode.NORMAL || GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE || Game.Instance.isShoot == false) {
+			if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE || GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE || Game.Instance.isShoot == false) {
 				if (_selectBall.transform.parent.gameObject.activeSelf) {
 					_selectBall.setThrow(inputPos, power, Game.Instance.isFireball);
 					Game.Instance.isFireball = false;

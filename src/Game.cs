@@ -93,7 +93,7 @@ public class Game : MonoBehaviour {
 			return;
 		}
 
-		if (GameManager.Instance.gameMode == GameManager.GameMode.NORMAL) {
+		if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE) {
 			if(!isFreeze) {
 				playTime += Time.deltaTime;
 			}
@@ -223,7 +223,7 @@ public class Game : MonoBehaviour {
 			_playTime = value;
 			// The setter also enforces time limits. In NORMAL with infinite balls, going past
 			// _limit seconds ends the game.
-			if (GameManager.Instance.gameMode == GameManager.GameMode.NORMAL) {
+			if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE) {
 				if (isInfinityBall) {
 					if (playTime > mapTool._limit) {
 						checkGameOver();
@@ -354,7 +354,7 @@ public class Game : MonoBehaviour {
 			}
 		} else if (!checkPlayAble()) {
 
-			if (GameManager.Instance.gameMode == GameManager.GameMode.NORMAL || GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE) {
+			if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE || GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE) {
 				isWin = -1;
 
 				UIManager.Instance.showPopup("ContinuePopup", 0, true);
@@ -375,7 +375,7 @@ public class Game : MonoBehaviour {
 	}
 
 	private bool checkClear() {
-		if (GameManager.Instance.gameMode != GameManager.GameMode.NORMAL && GameManager.Instance.gameMode != GameManager.GameMode.CHALLENGE) {
+		if (GameManager.Instance.gameMode != GameManager.GameMode.STAGE && GameManager.Instance.gameMode != GameManager.GameMode.CHALLENGE) {
 			return false;
 		}
 

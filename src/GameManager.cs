@@ -14,6 +14,14 @@ public class GameManager : MonoBehaviour
     {
         CAN = 0, PANEL, PLATE, FRUITS, RTARGET, PARASUIT, HTARGET, DRUM, ONESHOT
     }
+    public enum Ads
+    {
+        ENGLISH = 0, KOREAN, JAPANESE, CHINA_CN, CHINA_TW, GERMANY, ITALIAN, SPANISH, FRENCH, INDONESIA, PORTUGUESE, VIETNAM, TURKISH, THAI, RUSSIAN, HINDI
+    }
+    public enum TutorialType
+    {
+        FIRST = 0
+    }
 
     public static GameManager Instance
     {

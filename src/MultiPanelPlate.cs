@@ -154,7 +154,7 @@ public class MultiPanelPlate : MonoBehaviour
             // Removing the hinge lets the plate fall freely under physics.
             Destroy(hj);
 
-                if (GameManager.Instance.gameMode == GameManager.GameMode.ONE_PLAYER)
+                if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE)
                 {
                     Game.Instance.score += _num;
                 }
@@ -268,7 +268,7 @@ public class MultiPanelPlate : MonoBehaviour
                 Destroy(hj);
             }
 
-            if (GameManager.Instance.gameMode == GameManager.GameMode.ONE_PLAYER)
+            if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE)
             {
                 Game.Instance.score += _num;
             }

@@ -100,7 +100,7 @@ public class PanelPlate : MonoBehaviour
             // Plates without text give no score or popup.
             if(_text != null)
             {
-                if (GameManager.Instance.gameMode == GameManager.GameMode.ONE_PLAYER)
+                if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE)
                 {
                     Game.Instance.score += _num;
                 }
@@ -162,7 +162,7 @@ public class PanelPlate : MonoBehaviour
         if (_text != null)
         {
             
-            if (GameManager.Instance.gameMode == GameManager.GameMode.ONE_PLAYER)
+            if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE)
             {
                 Game.Instance.score += _num;
             }

@@ -39,7 +39,7 @@ public class StampEffect : MonoBehaviour
 		}
 	}
 
-	public void playAnimation(callbackFinishAnimation callback)
+	public void playAnimation(callbackFinishAnimation callback = null)
 	{
 		StartCoroutine(stamp(callback));
 	}

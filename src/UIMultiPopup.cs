@@ -84,7 +84,7 @@ public class UIMultiPopup : UIScreen
 
         if (PlayerInfo.Instance.gold < _bettingPrices[index])
         {
-            UIManager.Instance.showPopup("ChoicePopup", (int)GameManager.POPUP.NO_GOLD);
+            UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_GOLD);
 
             return;
         }

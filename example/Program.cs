@@ -1,6 +1,11 @@
-// The start: does the engine's part (scenes, frames, input) and prints what the player would see.
+// The start: does the engine's part (scenes, frames, input) for a player who opens the app, taps
+// stage 1 in the stage list, taps the mission popup away and flicks balls at the targets until the
+// stage ends, and prints what that player would see at each step.
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -8,7 +13,75 @@ public static class Program
     {
         Scenes.Register();
         Scenes.BuildStartScene();
-        Host.Seconds(3.5f);
-        Console.WriteLine("scene: " + Host.CurrentScene);
+        Host.Seconds(3.2f);
+        Show("after the splash");
+        if (Host.CurrentScene == "GdprScene")
+        {
+            Object.FindObjectOfType<GdprScene>().setAgree();
+            Host.Seconds(0.5f);
+            Show("tapped agree on the consent screen");
+        }
+
+        var stage1 = Object.FindObjectsOfType<ButtonManager>().First(b => Label(b.gameObject, "_stageNumber") == "1");
+        stage1.startGame();
+        Host.Frame();
+        Show("tapped stage 1");
+        Popup("MissionPopup").close();
+        Host.Frame();
+        Show("tapped the mission popup");
+
+        for (int throws = 0; throws < 10 && !IsOpen("GameoverPopup") && !IsOpen("ContinuePopup"); throws++)
+        {
+            var target = Object.FindObjectsOfType<Can>().FirstOrDefault();
+            var ball = Game.Instance.ballManager._balls.FirstOrDefault(b => b.gameObject.activeInHierarchy && !b.isShoot);
+            if (target == null || ball == null) break;
+            Vector3 aim = target.transform.position;
+            Host.Flick(Host.WorldToScreen(ball.transform.position), Host.WorldToScreen(aim));
+            Host.Seconds(1.5f);
+            Show("flicked a ball at the can at " + aim);
+        }
+        Host.Seconds(4f);
+        Show("the stage ended");
+        var clear = Object.FindObjectOfType<UIGameoverStageClear>();
+        if (clear != null)
+        {
+            int stars = clear.GetComponentsInChildren<StampEffect>().Length;
+            Console.WriteLine("  result: stage clear, {0} stars, {1} gold won, gold now {2}, stage 2 {3}",
+                stars, Label(clear.gameObject, "_txtReward"), PlayerInfo.Instance.gold,
+                PlayerInfo.Instance.clearLevel >= 1 ? "unlocked" : "locked");
+        }
+        else if (Object.FindObjectOfType<UIGameoverStageFail>() != null || IsOpen("ContinuePopup"))
+        {
+            Console.WriteLine("  result: stage failed");
+        }
+    }
+
+    static UIScreen Popup(string name)
+    {
+        return UIManager.Instance.GetComponentsInChildren<UIScreen>(true).First(s => s.name == name);
+    }
+
+    static bool IsOpen(string name)
+    {
+        return Object.FindObjectsOfType<UIScreen>().Any(s => s.name == name);
+    }
+
+    static string Label(GameObject owner, string field)
+    {
+        var text = owner.GetComponentsInChildren<Text>(true).FirstOrDefault(t => t.name == field);
+        return text == null ? "" : text.text;
+    }
+
+    static void Show(string step)
+    {
+        Console.WriteLine("[{0}] scene {1}", step, Host.CurrentScene);
+        if (Host.CurrentScene != "GameScene") return;
+        var open = Object.FindObjectsOfType<UIScreen>().Select(s => s.name).ToList();
+        Console.WriteLine("  showing: {0}", string.Join(", ", open));
+        if (open.Contains("IngameScene"))
+            Console.WriteLine("  score {0}, balls left {1}, cans left {2}", Game.Instance.score,
+                Game.Instance.ballManager.getLeftBall(0), Game.Instance.getCanCount());
+        else
+            Console.WriteLine("  gold {0}, diamonds {1}, stages cleared {2}", PlayerInfo.Instance.gold, PlayerInfo.Instance.diamond, PlayerInfo.Instance.clearLevel);
     }
 }

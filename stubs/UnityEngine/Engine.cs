@@ -38,6 +38,21 @@ namespace UnityEngine
             catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
+        // OnEnable and OnDisable alternate: each is sent once per change of state.
+        internal static void Enable(MonoBehaviour b)
+        {
+            if (b._onEnableSent || !Application.isPlaying) return;
+            b._onEnableSent = true;
+            Send(b, "OnEnable");
+        }
+
+        internal static void Disable(MonoBehaviour b)
+        {
+            if (!b._onEnableSent) return;
+            b._onEnableSent = false;
+            Send(b, "OnDisable");
+        }
+
         internal static void StopCoroutines(MonoBehaviour b)
         {
             foreach (var co in Coroutines) if (co.owner == b) co.done = true;

@@ -77,6 +77,26 @@ namespace UnityEngine
         // A prefab: an object kept out of the scene, never updated or found, only instantiated.
         public static GameObject Prefab(string name) { return new GameObject(name) { _asset = true }; }
 
+        // Where a world point shows on the screen of the main camera, in pixels.
+        public static Vector2 WorldToScreen(Vector3 world)
+        {
+            var camera = Camera.main;
+            Vector3 local = Quaternion.Inverse(camera.transform.rotation) * (world - camera.transform.position);
+            float t = (float)Math.Tan(camera.fieldOfView * 0.5f * Mathf.Deg2Rad), aspect = (float)Screen.width / Screen.height;
+            return new Vector2((local.x / local.z / (t * aspect) + 1) * 0.5f * Screen.width, (local.y / local.z / t + 1) * 0.5f * Screen.height);
+        }
+
+        // A flick with one finger: down at one point, a quick move, up at another.
+        public static void Flick(Vector2 from, Vector2 to)
+        {
+            Touch(TouchPhase.Began, from.x, from.y);
+            Frame();
+            Touch(TouchPhase.Moved, (from.x + to.x) * 0.5f, (from.y + to.y) * 0.5f);
+            Frame();
+            Touch(TouchPhase.Ended, to.x, to.y);
+            Frame();
+        }
+
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 
         public static void PressKey(KeyCode key) { Input.queuedDown.Add(key); Input.pressed.Add(key); }

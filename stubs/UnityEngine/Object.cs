@@ -134,8 +134,8 @@ namespace UnityEngine
                 if (g._destroyed || old == g.activeInHierarchy) continue;
                 foreach (var b in g._components.OfType<MonoBehaviour>().ToList())
                 {
-                    if (value) { b.Wake(); if (b.enabled) Engine.Send(b, "OnEnable"); }
-                    else { Engine.StopCoroutines(b); if (b.enabled && b._awoken) Engine.Send(b, "OnDisable"); }
+                    if (value) { b.Wake(); if (b.enabled) Engine.Enable(b); }
+                    else { Engine.StopCoroutines(b); if (b.enabled && b._awoken) Engine.Disable(b); }
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace UnityEngine
             {
                 if (!g.activeInHierarchy) continue;
                 foreach (var b in g._components.OfType<MonoBehaviour>().ToList())
-                    if (!b._awoken) { b.Wake(); if (b.enabled && !b._destroyed) Engine.Send(b, "OnEnable"); }
+                    if (!b._awoken) { b.Wake(); if (b.enabled && !b._destroyed) Engine.Enable(b); }
             }
         }
 
@@ -163,7 +163,7 @@ namespace UnityEngine
             var comp = (Component)Activator.CreateInstance(type, true);
             comp._gameObject = this;
             _components.Add(comp);
-            if (comp is MonoBehaviour b && activeInHierarchy) { b.Wake(); if (b.enabled && !b._destroyed) Engine.Send(b, "OnEnable"); }
+            if (comp is MonoBehaviour b && activeInHierarchy) { b.Wake(); if (b.enabled && !b._destroyed) Engine.Enable(b); }
             return comp;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -181,7 +181,7 @@ namespace UnityEngine
             if (comp is MonoBehaviour b)
             {
                 Engine.StopCoroutines(b);
-                if (activeInHierarchy && b.enabled && b._awoken) Engine.Send(b, "OnDisable");
+                if (activeInHierarchy && b.enabled && b._awoken) Engine.Disable(b);
                 if (b._awoken) Engine.Send(b, "OnDestroy");
             }
             comp._destroyed = true;
@@ -196,7 +196,7 @@ namespace UnityEngine
                 foreach (var b in g._components.OfType<MonoBehaviour>().ToList())
                 {
                     Engine.StopCoroutines(b);
-                    if (g.activeInHierarchy && b.enabled && b._awoken) Engine.Send(b, "OnDisable");
+                    if (g.activeInHierarchy && b.enabled && b._awoken) Engine.Disable(b);
                 }
             foreach (var g in all)
                 foreach (var b in g._components.OfType<MonoBehaviour>().ToList())
@@ -258,7 +258,7 @@ namespace UnityEngine
                 if (_enabled == value) return;
                 _enabled = value;
                 if (this is MonoBehaviour b && b._awoken && gameObject.activeInHierarchy)
-                    Engine.Send(b, value ? "OnEnable" : "OnDisable");
+                    if (value) Engine.Enable(b); else Engine.Disable(b);
             }
         }
         public bool isActiveAndEnabled { get { return _enabled && gameObject.activeInHierarchy; } }
@@ -268,6 +268,7 @@ namespace UnityEngine
     {
         internal bool _awoken;
         internal bool _started;
+        internal bool _onEnableSent;
 
         internal void Wake()
         {
@@ -302,7 +303,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.FieldType == typeof(List<Transform>)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));

@@ -22,21 +22,19 @@ public static class Program
             Show("tapped agree on the consent screen");
         }
 
-        var stage1 = Object.FindObjectsOfType<ButtonManager>().First(b => Label(b.gameObject, "_stageNumber") == "1");
-        stage1.startGame();
+        Player.StageButton(1).startGame();
         Host.Frame();
         Show("tapped stage 1");
-        Popup("MissionPopup").close();
+        Player.Screen("MissionPopup").close();
         Host.Frame();
         Show("tapped the mission popup");
 
-        for (int throws = 0; throws < 10 && !IsOpen("GameoverPopup") && !IsOpen("ContinuePopup"); throws++)
+        for (int throws = 0; throws < 10 && !Player.IsOpen("GameoverPopup") && !Player.IsOpen("ContinuePopup"); throws++)
         {
             var target = Object.FindObjectsOfType<Can>().FirstOrDefault();
-            var ball = Game.Instance.ballManager._balls.FirstOrDefault(b => b.gameObject.activeInHierarchy && !b.isShoot);
-            if (target == null || ball == null) break;
+            if (target == null || Player.NextBall() == null) break;
             Vector3 aim = target.transform.position;
-            Host.Flick(Host.WorldToScreen(ball.transform.position), Host.WorldToScreen(aim));
+            Player.FlickAt(aim);
             Host.Seconds(1.5f);
             Show("flicked a ball at the can at " + aim);
         }
@@ -47,29 +45,13 @@ public static class Program
         {
             int stars = clear.GetComponentsInChildren<StampEffect>().Length;
             Console.WriteLine("  result: stage clear, {0} stars, {1} gold won, gold now {2}, stage 2 {3}",
-                stars, Label(clear.gameObject, "_txtReward"), PlayerInfo.Instance.gold,
+                stars, Player.Label(clear.gameObject, "_txtReward"), PlayerInfo.Instance.gold,
                 PlayerInfo.Instance.clearLevel >= 1 ? "unlocked" : "locked");
         }
-        else if (Object.FindObjectOfType<UIGameoverStageFail>() != null || IsOpen("ContinuePopup"))
+        else if (Object.FindObjectOfType<UIGameoverStageFail>() != null || Player.IsOpen("ContinuePopup"))
         {
             Console.WriteLine("  result: stage failed");
         }
-    }
-
-    static UIScreen Popup(string name)
-    {
-        return UIManager.Instance.GetComponentsInChildren<UIScreen>(true).First(s => s.name == name);
-    }
-
-    static bool IsOpen(string name)
-    {
-        return Object.FindObjectsOfType<UIScreen>().Any(s => s.name == name);
-    }
-
-    static string Label(GameObject owner, string field)
-    {
-        var text = owner.GetComponentsInChildren<Text>(true).FirstOrDefault(t => t.name == field);
-        return text == null ? "" : text.text;
     }
 
     static void Show(string step)

@@ -56,6 +56,15 @@ public class Parasuit : Obstacle
     [SerializeField]
     private AudioClip _soundHitParasuit;
 
+    void OnTriggerEnter(Collider other)
+    {
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        {
+            return;
+        }
+        setHit();
+    }
+
     public void setHit()
     {
         //히트사운드
@@ -63,7 +72,7 @@ public class Parasuit : Obstacle
 
         GameObject.Instantiate(_effectParasuit, transform.position, transform.rotation);
         Game.Instance.score++;
-        // setHit is called from outside; hiding the object ends its fall until reset.
+        // Hiding the object ends its fall until reset.
         gameObject.SetActive(false);
     }
 }

@@ -27,6 +27,35 @@ public abstract class GameTest : IDisposable
         Host.Seconds(3.2f);
     }
 
+    // Boots with stages up to level - 1 cleared, taps that stage and taps the mission popup away.
+    protected void StartStage(int level)
+    {
+        PlayerInfo.Instance.clearLevel = level - 1;
+        Boot();
+        Host.Seconds(0.2f);
+        Player.StageButton(level).startGame();
+        Host.Frame();
+        Player.Screen("MissionPopup").close();
+        Host.Frame();
+    }
+
+    // Throws the next ball well wide of every target.
+    protected void ThrowAway()
+    {
+        Player.FlickAt(new Vector3(4, 1, 13));
+        Host.Seconds(1f);
+    }
+
+    protected static T Get<T>(object target, string field)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new ArgumentException(field);
+    }
+
     public virtual void Dispose()
     {
         Host.Reset();

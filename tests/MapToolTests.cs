@@ -53,6 +53,10 @@ public class MapToolTests : GameTest
     public void MissingStageLeavesTheFieldEmpty()
     {
         Scenes.BuildGameScene();
+        Game.Instance.mapTool.load(1);
+        Host.Frame();
+        Assert.NotEmpty(Object.FindObjectsOfType<Obstacle>());
+
         Game.Instance.mapTool.load(LEVEL);
         Host.Frame();
 

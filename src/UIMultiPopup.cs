@@ -105,5 +105,6 @@ public class UIMultiPopup : UIScreen
             // multi info.
             Adapter.Instance.send(MESSAGE.SIGNIN, 13, GameManager.Instance.myMultiInfo);
         }
+        UIManager.Instance.showPopup("MatchPopup");
     }
 }

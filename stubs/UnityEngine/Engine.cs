@@ -35,7 +35,7 @@ namespace UnityEngine
             var m = Find(b.GetType(), message, args.Length);
             if (m == null) return;
             try { m.Invoke(b, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException, b.GetType().Name + "." + message); }
         }
 
         // OnEnable and OnDisable alternate: each is sent once per change of state.
@@ -153,7 +153,10 @@ namespace UnityEngine
             {
                 if (done) return;
                 var top = _stack.Peek();
-                if (!top.MoveNext()) { _stack.Pop(); continue; }
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e, owner.GetType().Name + " coroutine"); done = true; return; }
+                if (!more) { _stack.Pop(); continue; }
                 object current = top.Current;
                 if (current is IEnumerator nested) { _stack.Push(nested); continue; }
                 _wait = current;
@@ -219,6 +222,13 @@ namespace UnityEngine
     {
         public static ILogger logger = new Logger();
         public static void Log(object message) { if (logger.logEnabled) Console.WriteLine(message); }
+        // As in the engine, an exception in a message or coroutine is logged and the frame goes on;
+        // the host can read them in Host.Errors.
+        internal static void LogException(Exception e, string where)
+        {
+            Host.Errors.Add(where + ": " + e.Message);
+            if (logger.logEnabled) Console.Error.WriteLine(where + ": " + e);
+        }
     }
 
     public class TextAsset : Object

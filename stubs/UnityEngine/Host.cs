@@ -21,6 +21,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 60f;
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static readonly List<JavaCall> JavaCalls = new List<JavaCall>();
+        public static readonly List<string> Errors = new List<string>();
         static readonly List<(string obj, string method, string text)> _messages = new List<(string, string, string)>();
 
         // The machine's locale as the Java side reads it, for example "en_US.UTF-8".
@@ -56,6 +57,7 @@ namespace UnityEngine
             Input.Reset();
             _messages.Clear();
             JavaCalls.Clear();
+            Errors.Clear();
             Application.isPlaying = true;
             Application.quitRequested = false;
             Screen.width = 720; Screen.height = 1280;
@@ -129,7 +131,7 @@ namespace UnityEngine
                         .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(string));
                     if (m == null) continue;
                     try { m.Invoke(b, new object[] { text }); }
-                    catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException, obj + "." + method); }
                 }
             }
         }

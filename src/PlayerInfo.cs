@@ -451,7 +451,7 @@ public class PlayerInfo : MonoBehaviour {
 				_isBgm		= value;
 				_isDirty	= true;
 			}
-			SoundManager.SetMuteBgm ( isBgm );
+			SoundManager.SetMuteBgm ( !isBgm );
 			save ();
 		}
 	}

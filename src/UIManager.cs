@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Shows screens and popups, its child UIScreens found by object name, and routes the back key to
-/// the top open popup, else to the current screen.
+/// the top open popup, which closes when it does not handle the key, else to the current screen.
 /// </summary>
 public class UIManager : MonoBehaviour
 {
@@ -98,7 +98,8 @@ public class UIManager : MonoBehaviour
         {
             if (_popups[i] != null && _popups[i].gameObject.activeSelf)
             {
-                _popups[i].backkey();
+                if (!_popups[i].backkey())
+                    _popups[i].close();
                 return;
             }
         }

@@ -1,0 +1,73 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class ConsentAndQuitTests : GameTest
+{
+    [Fact]
+    public void ConsentScreenOpensThePolicyAndQuitsOnDisagreeOrBack()
+    {
+        Host.Locale = "it_IT.UTF-8";
+        Boot();
+        var consent = Object.FindObjectOfType<GdprScene>();
+        consent.viewDetail();
+        Assert.Single(Host.JavaCalls, c => c.method == "openGdprDetail");
+        consent.setDisagree();
+        Assert.True(Application.quitRequested);
+
+        Application.quitRequested = false;
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(Application.quitRequested);
+        Assert.Equal("GdprScene", Host.CurrentScene);
+    }
+
+    [Fact]
+    public void BackKeyOnTheMainScreenAsksToQuitWithTheMiddleAd()
+    {
+        Boot();
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        var quit = (QuitPopup)Player.Screen("QuitPopup");
+        Assert.True(quit.gameObject.activeSelf);
+        Assert.Single(Host.Sent((int)MESSAGE.SHOW_ADMOB_MIDDLE));
+
+        quit.moregames();
+        Assert.Single(Host.Sent((int)MESSAGE.MOREGAMES_DEV));
+        Assert.Equal("GameScene", Host.CurrentScene);
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(quit.gameObject.activeSelf);
+        Assert.Single(Host.Sent((int)MESSAGE.HIDE_ADMOB_MIDDLE));
+
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        quit.quit();
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void MoreGamesScreenSendsItsButtonsOrStartsTheGame()
+    {
+        Boot();
+        UIManager.Instance.changeScene("MoreScene");
+        Host.Frame();
+        Assert.Equal("MoreScene", Host.CurrentScene);
+        var buttons = Object.FindObjectsOfType<MoreButton>();
+        Assert.Equal("", buttons[0].packageInfo);
+        buttons[0].OnClick();
+        Assert.Single(Host.Sent((int)MESSAGE.MOREGAMES_GAME));
+        buttons.First(b => b.name == "More").OnClick();
+        Assert.Single(Host.Sent((int)MESSAGE.MOREGAMES_DEV));
+        buttons.First(b => b.name == "Start").OnClick();
+        Host.Frame();
+        Assert.Equal("GameScene", Host.CurrentScene);
+
+        UIManager.Instance.changeScene("MoreScene");
+        Host.Frame();
+        Host.TapKey(KeyCode.Escape);
+        Host.Frames(2);
+        Assert.Equal("GameScene", Host.CurrentScene);
+    }
+}

@@ -221,7 +221,7 @@ public class Game : MonoBehaviour {
 		}
 		set {
 			_playTime = value;
-			// The setter also enforces time limits. In NORMAL with infinite balls, going past
+			// The setter also enforces time limits. In STAGE with infinite balls, going past
 			// _limit seconds ends the game.
 			if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE) {
 				if (isInfinityBall) {

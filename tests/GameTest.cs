@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -46,14 +47,16 @@ public abstract class GameTest : IDisposable
         Host.Seconds(1f);
     }
 
-    protected static T Get<T>(object target, string field)
+    protected static Vector3 BestPlate()
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return (T)f.GetValue(target);
-        }
-        throw new ArgumentException(field);
+        return UnityEngine.Object.FindObjectsOfType<MultiPanelPlate>().OrderByDescending(p => p.num).First().transform.position;
+    }
+
+    // Waits out a thrown ball (3 s after it leaves the field) until the turn changes.
+    protected static void WaitForTurn(int player)
+    {
+        for (int i = 0; i < 60 && Game.Instance.currentPlayer != player; i++) Host.Seconds(0.25f);
+        Assert.Equal(player, Game.Instance.currentPlayer);
     }
 
     public virtual void Dispose()

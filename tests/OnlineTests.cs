@@ -6,11 +6,6 @@ using Object = UnityEngine.Object;
 
 public class OnlineTests : GameTest
 {
-    static Vector3 BestPlate()
-    {
-        return Object.FindObjectsOfType<MultiPanelPlate>().OrderByDescending(p => p.num).First().transform.position;
-    }
-
     static string Bytes(byte[] data)
     {
         return string.Join(",", data);
@@ -38,12 +33,6 @@ public class OnlineTests : GameTest
         BitConverter.GetBytes(end.z).CopyTo(packet, 26);
         packet[30] = 1; packet[31] = (byte)target;
         return packet;
-    }
-
-    void WaitForTurn(int player)
-    {
-        for (int i = 0; i < 60 && Game.Instance.currentPlayer != player; i++) Host.Seconds(0.25f);
-        Assert.Equal(player, Game.Instance.currentPlayer);
     }
 
     [Fact]

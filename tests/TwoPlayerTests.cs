@@ -5,24 +5,12 @@ using Object = UnityEngine.Object;
 
 public class TwoPlayerTests : GameTest
 {
-    static Vector3 BestPlate()
-    {
-        return Object.FindObjectsOfType<MultiPanelPlate>().OrderByDescending(p => p.num).First().transform.position;
-    }
-
     void StartTwoPlayer()
     {
         Boot();
         Host.Seconds(0.2f);
         ((MainScene)Player.Screen("MainScene")).startTwoPlayer();
         Host.Frame();
-    }
-
-    // Waits out the thrown ball (3 s after it leaves the field) until the turn changes.
-    void WaitForTurn(int player)
-    {
-        for (int i = 0; i < 40 && Game.Instance.currentPlayer != player; i++) Host.Seconds(0.25f);
-        Assert.Equal(player, Game.Instance.currentPlayer);
     }
 
     [Fact]

@@ -55,11 +55,9 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
         public static int touchCount { get { return _touches.Length; } }
         public static Touch GetTouch(int index) { return _touches[index]; }
-        public static Touch[] touches { get { return _touches; } }
         public static Vector3 mousePosition { get; private set; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && _mouseUp; }

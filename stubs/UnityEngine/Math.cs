@@ -98,7 +98,7 @@ namespace UnityEngine
                 float ey, ez;
                 if (Math.Abs(sx) > 0.9999f)
                 {
-                    ey = (float)Math.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z)) * (sx > 0 ? 1 : 1);
+                    ey = (float)Math.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z));
                     ez = 0;
                 }
                 else

@@ -53,7 +53,6 @@ namespace UnityEngine
             if (obj == null) return;
             Engine.PendingDestroy.Add(obj);
         }
-        public static void Destroy(Object obj, float delay) { Destroy(obj); }
 
         public static void DestroyImmediate(Object obj)
         {
@@ -101,14 +100,7 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
-        {
-            this.name = name;
-            _components.Add(new RectTransform { _gameObject = this });
-            Engine.Objects.Add(this);
-            foreach (var t in components) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -249,7 +241,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool _enabled = true;
+        internal bool _enabled = true;
         public bool enabled
         {
             get { return _enabled; }
@@ -290,8 +282,6 @@ namespace UnityEngine
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
-    [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-
     // Copies the serialized state of a component into its clone, pointing references that lead
     // inside the cloned hierarchy at their copies.
     static class Cloning
@@ -305,11 +295,10 @@ namespace UnityEngine
                 {
                     if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (f.FieldType == typeof(List<Transform>)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }
-            if (from is Behaviour b) ((Behaviour)to).SetEnabledSilently(b.enabled);
+            if (from is Behaviour b) ((Behaviour)to)._enabled = b._enabled;
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
@@ -332,11 +321,4 @@ namespace UnityEngine
         }
     }
 
-    public static class BehaviourExtensions
-    {
-        internal static void SetEnabledSilently(this Behaviour b, bool value)
-        {
-            typeof(Behaviour).GetField("_enabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(b, value);
-        }
-    }
 }

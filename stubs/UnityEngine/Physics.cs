@@ -46,12 +46,11 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (!dynamic || _sleeping) return;
-            if (useGravity && GetComponent<HingeJoint>() == null) _velocity.y -= 9.81f * dt;
+            if (!dynamic || _sleeping || GetComponent<HingeJoint>() != null) return;
+            if (useGravity) _velocity.y -= 9.81f * dt;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) _velocity.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) _velocity.y = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) _velocity.z = 0;
-            if (GetComponent<HingeJoint>() != null) return;
             transform.position = transform.position + _velocity * dt;
         }
     }
@@ -107,7 +106,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity;
     }
 
     public struct Ray
@@ -128,8 +126,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly Dictionary<string, int> _layers = new Dictionary<string, int> { { "Default", 0 }, { "UI", 5 } };
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
         // Layer names get numbers on first use.
         public static int NameToLayer(string name)
         {

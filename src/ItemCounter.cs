@@ -52,7 +52,7 @@ public class ItemCounter : MonoBehaviour {
                 if (Game.Instance.isFireball) {
                     _btnItem.interactable = false;
                 } else {
-                    if (Game.Instance.ballManager.getLeftBall(Game.Instance.currentPlayer) == 0 && Game.Instance.ballManager.isShootingBall()) {
+                    if (Game.Instance.ballManager.getLeftBall(Game.Instance.isMyTurn ? 0 : 1) == 0 && Game.Instance.ballManager.isShootingBall()) {
                         _btnItem.interactable = false;
                     } else {
                         _btnItem.interactable = true;

@@ -61,7 +61,10 @@ public abstract class GameTest : IDisposable
 
     public virtual void Dispose()
     {
+        // An exception inside a script is logged by the engine and the frame goes on; none is expected.
+        var errors = Host.Errors.Distinct().ToList();
         Host.Reset();
         Directory.Delete(dataDir, true);
+        Assert.Empty(errors);
     }
 }

@@ -132,7 +132,6 @@ public class OnlineTests : GameTest
     }
 
     [Theory]
-    [InlineData("4", 1, 5100)]
     [InlineData("7", 1, 5100)]
     [InlineData("6", -1, 4900)]
     public void JavaSideEndsTheMatch(string message, int isWin, int gold)

@@ -99,10 +99,6 @@ namespace UnityEngine
             Frame();
         }
 
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-
-        public static void PressKey(KeyCode key) { Input.queuedDown.Add(key); Input.pressed.Add(key); }
-        public static void ReleaseKey(KeyCode key) { Input.pressed.Remove(key); }
         // Pressed for the next frame only.
         public static void TapKey(KeyCode key) { Input.queuedDown.Add(key); }
 

@@ -1,6 +1,5 @@
 // Stand-in for the engine's input: keys, touches and the mouse as the host fed them for this frame.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -24,8 +23,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> queuedDown = new HashSet<KeyCode>();
         internal static readonly List<Touch> queuedTouches = new List<Touch>();
         static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
@@ -37,9 +34,8 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             _down.Clear();
-            foreach (var k in queuedDown) { _down.Add(k); held.Add(k); }
+            _down.UnionWith(queuedDown);
             queuedDown.Clear();
-            foreach (var k in held.Where(k => !pressed.Contains(k) && !_down.Contains(k)).ToList()) held.Remove(k);
             _touches = queuedTouches.ToArray();
             queuedTouches.Clear();
             _mouseDown = mouseQueuedHeld && !mouseHeld;
@@ -50,12 +46,12 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            held.Clear(); pressed.Clear(); queuedDown.Clear(); queuedTouches.Clear(); _down.Clear();
+            queuedDown.Clear(); queuedTouches.Clear(); _down.Clear();
             _touches = new Touch[0]; mouseHeld = mouseQueuedHeld = _mouseDown = _mouseUp = false;
         }
 
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-        public static bool anyKey { get { return held.Count > 0 || mouseHeld; } }
+        public static bool anyKey { get { return _down.Count > 0 || mouseHeld; } }
         public static int touchCount { get { return _touches.Length; } }
         public static Touch GetTouch(int index) { return _touches[index]; }
         public static Vector3 mousePosition { get; private set; }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The in-game screen. Each switch to it starts a play: the game runs while it is shown, the play
-/// count rises, and stage mode opens with the mission popup.
+/// count rises, and stage mode opens with the mission popup. Back opens the pause popup.
 /// </summary>
 public class IngameScene : UIScreen
 {
@@ -14,6 +14,18 @@ public class IngameScene : UIScreen
         {
             UIManager.Instance.showPopup("MissionPopup");
         }
+    }
+
+    /// <summary>
+    /// Back pauses every play that can be retried, which is all but an online match.
+    /// </summary>
+    public override bool backkey()
+    {
+        if (GameManager.Instance.gameMode != GameManager.GameMode.MULTI)
+        {
+            UIManager.Instance.showPopup("PausePopup");
+        }
+        return true;
     }
 
     void OnDisable()

@@ -176,6 +176,6 @@ public class UIContinuePopup : UIScreen {
     {
         SoundManager.PlaySound(_soundButton);
         // Opens the shop with the same value 3 the in-game diamond-shortage path uses.
-        UIManager.Instance.showPopup("ShopPopup", 3, true);
+        UIManager.Instance.showPopup("ShopPopup", 3);
     }
 }

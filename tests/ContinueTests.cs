@@ -38,7 +38,7 @@ public class ContinueTests : GameTest
     }
 
     [Fact]
-    public void PaidContinuesCostMoreEachTimeAndShortageOpensThePurchasePanel()
+    public void PaidContinuesCostMoreEachTime()
     {
         PlayerInfo.Instance.itemContinueFree = 0;
         PlayerInfo.Instance.diamond = 550;
@@ -55,16 +55,31 @@ public class ContinueTests : GameTest
         popup.continueGame();
         CountDown();
         Assert.Equal(50, PlayerInfo.Instance.diamond);
+    }
 
-        while (Player.NextBall() != null) ThrowAway();
-        Host.Seconds(3.5f);
+    [Fact]
+    public void ShortageOpensTheShopAboveTheOfferWhichTakesTheBoughtDiamonds()
+    {
+        PlayerInfo.Instance.itemContinueFree = 0;
+        PlayerInfo.Instance.diamond = 180;
+        var popup = RunOutOfBalls();
         popup.continueGame();
         Host.Frame();
-        Assert.Equal(50, PlayerInfo.Instance.diamond);
         Assert.True(popup.transform.Find("_purchasePopup").gameObject.activeSelf);
         popup.showShopPopup();
-        Host.Frame();
+        Host.SendMessage("Adapter", "receiveInt", "49|0");
+        Host.Frames(2);
         Assert.True(Player.IsOpen("ShopPopup"));
+        Assert.Equal(480, PlayerInfo.Instance.diamond);
+
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(Player.IsOpen("ShopPopup"));
+        Assert.True(Player.IsOpen("ContinuePopup"));
+        popup.continueGame();
+        CountDown();
+        Assert.Equal(280, PlayerInfo.Instance.diamond);
+        Assert.Equal(2, Game.Instance.ballManager.getLeftBall(0));
     }
 
     [Fact]

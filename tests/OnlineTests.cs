@@ -98,6 +98,9 @@ public class OnlineTests : GameTest
         Assert.Equal(enemy.Skip(3), GameManager.Instance.panelNumList);
         Assert.Equal(2, Game.Instance.currentPlayer);
         Assert.True(Player.IsOpen("IngameScene"));
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.False(Player.IsOpen("PausePopup"));
 
         var plate = Object.FindObjectsOfType<MultiPanelPlate>().First(p => p._index == 4);
         Host.SendMessage("Adapter", "receiveByteArray", "3|" + string.Join("|", new byte[20]));

@@ -80,6 +80,7 @@ public class Game : MonoBehaviour {
 	void Start () {
 		InputManager.Instance.keyEvent += onKey;
 		isIngame = false;
+		PlayerInfo.Instance.isFirstTime = false;
 	}
 
 	void OnDestroy() {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -48,24 +49,35 @@ public class ConsentAndQuitTests : GameTest
     }
 
     [Fact]
-    public void MoreGamesScreenSendsItsButtonsOrStartsTheGame()
+    public void LaterStartsAndTheQuitPopupOpenThePromotionWhenItsFilesAreThere()
     {
         Boot();
-        UIManager.Instance.changeScene("MoreScene");
-        Host.Frame();
+        Assert.Equal("GameScene", Host.CurrentScene);
+        string folder = Directory.CreateDirectory(Path.Combine(dataDir, "more")).FullName;
+        File.WriteAllBytes(Path.Combine(folder, "bg.png"), new byte[0]);
+        File.WriteAllLines(Path.Combine(folder, "packages.txt"), new[] { "com.example.first", "", "com.example.third" });
+
+        Host.Reset();
+        Scenes.Register();
+        Boot();
         Assert.Equal("MoreScene", Host.CurrentScene);
         var buttons = Object.FindObjectsOfType<MoreButton>();
-        Assert.Equal("", buttons[0].packageInfo);
-        buttons[0].OnClick();
-        Assert.Single(Host.Sent((int)MESSAGE.MOREGAMES_GAME));
+        // The second button of the first row shows icon 2.
+        buttons.First(b => b.name == "Game1").OnClick();
+        Assert.Equal("com.example.third", Host.Sent((int)MESSAGE.MOREGAMES_GAME).Single().args[1]);
+        Assert.Equal("", buttons.First(b => b.name == "Game2").packageInfo);
         buttons.First(b => b.name == "More").OnClick();
         Assert.Single(Host.Sent((int)MESSAGE.MOREGAMES_DEV));
         buttons.First(b => b.name == "Start").OnClick();
         Host.Frame();
         Assert.Equal("GameScene", Host.CurrentScene);
 
-        UIManager.Instance.changeScene("MoreScene");
+        Host.Seconds(0.2f);
+        Host.TapKey(KeyCode.Escape);
         Host.Frame();
+        ((QuitPopup)Player.Screen("QuitPopup")).moregames();
+        Host.Frame();
+        Assert.Equal("MoreScene", Host.CurrentScene);
         Host.TapKey(KeyCode.Escape);
         Host.Frames(2);
         Assert.Equal("GameScene", Host.CurrentScene);

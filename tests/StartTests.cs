@@ -39,4 +39,27 @@ public class StartTests : GameTest
         Boot();
         Assert.Equal("GameScene", Host.CurrentScene);
     }
+
+    [Fact]
+    public void KoreanAgreementQuitsOnBackAndIsKeptOnceGiven()
+    {
+        Host.Locale = "ko_KR.UTF-8";
+        Boot();
+        Assert.Equal("AgreeScene", Host.CurrentScene);
+        Host.TapKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(Application.quitRequested);
+
+        Host.Reset();
+        Scenes.Register();
+        Boot();
+        Object.FindObjectOfType<AgreeScene>().setAgree();
+        Host.Frame();
+        Assert.Equal("GameScene", Host.CurrentScene);
+
+        Host.Reset();
+        Scenes.Register();
+        Boot();
+        Assert.Equal("GameScene", Host.CurrentScene);
+    }
 }

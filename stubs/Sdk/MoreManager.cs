@@ -1,6 +1,8 @@
 // Replacement of the publisher SDK's cross-promotion ("more games") service. There is no
-// promotion server here, so no promotion view is ever ready and the icon entries name files that
-// do not exist.
+// promotion server here: it works from what its folder (persistentDataPath "more/") holds. The
+// promotion view is ready when the background "bg.png" is there; the icon and button images are
+// read from the files named below, and icon i's package from line i of "packages.txt" (one
+// package a line; no list or no line leaves it empty).
 using System.IO;
 using UnityEngine;
 
@@ -43,13 +45,21 @@ public class MoreManager : MonoBehaviour
     // Screen layout of the promotion page: 0 is the 2 by 6 grid.
     public int m_cScreen = 0;
 
-    public bool isMoreViewOk() { return false; }
+    static string folder { get { return Path.Combine(Application.persistentDataPath, "more"); } }
+
+    public bool isMoreViewOk() { return File.Exists(Path.Combine(folder, "bg.png")); }
 
     public void getIconlist(ref IconInfo[] iconList, ref MoreEtcImgInfo etcImgInfo)
     {
-        string dir = Path.Combine(Application.persistentDataPath, "more");
+        string dir = folder;
+        string list = Path.Combine(dir, "packages.txt");
+        string[] packages = File.Exists(list) ? File.ReadAllLines(list) : new string[0];
         for (int i = 0; i < iconList.Length; i++)
-            iconList[i] = new IconInfo { strImgfile = Path.Combine(dir, "icon" + i + ".png") };
+            iconList[i] = new IconInfo
+            {
+                strPackage = i < packages.Length ? packages[i] : string.Empty,
+                strImgfile = Path.Combine(dir, "icon" + i + ".png"),
+            };
         etcImgInfo = new MoreEtcImgInfo
         {
             strBackgroundfile = Path.Combine(dir, "bg.png"),

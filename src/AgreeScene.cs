@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// The Korean start's agreement screen, as GdprScene is the EU start's: agreeing is kept and goes
+/// on to the game, disagreeing or the back key quits the app.
+/// </summary>
+public class AgreeScene : MonoBehaviour {
+	
+	// Update is called once per frame
+	void Update () {
+		// The back key counts as disagreeing and quits the app.
+		if (Input.GetKeyDown (KeyCode.Escape)) {
+			setDisagree ();
+		}
+	}
+	
+	public void setAgree(){
+		PlayerInfo.Instance.isAgreeInfo = true;
+		bool isFirstTime = PlayerInfo.Instance.isFirstTime;
+		bool isMoreView = MoreManager.Instance.isMoreViewOk();
+		if(isFirstTime == true || isMoreView == false) {
+			UIManager.Instance.changeScene ("GameScene");
+		} else {
+			UIManager.Instance.changeScene ("MoreScene");
+		}
+	}
+	
+	public void setDisagree(){
+		
+		Application.Quit ();
+	}
+}

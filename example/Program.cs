@@ -1,6 +1,7 @@
 // The start: does the engine's part (scenes, frames, input) for a player who opens the app, taps
-// stage 1 in the stage list, taps the mission popup away and flicks balls at the targets until the
-// stage ends, and prints what that player would see at each step.
+// the day's attendance gift away, taps stage 1 in the stage list, taps the mission popup away and
+// flicks balls at the targets until the stage ends, and prints what that player would see at each
+// step.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -20,6 +21,12 @@ public static class Program
             Object.FindObjectOfType<GdprScene>().setAgree();
             Host.Seconds(0.5f);
             Show("tapped agree on the consent screen");
+        }
+        if (Player.IsOpen("AttendancePopup"))
+        {
+            Player.Screen("AttendancePopup").close();
+            Host.Frame();
+            Show("tapped the day's attendance gift away");
         }
 
         Player.StageButton(1).startGame();

@@ -1,10 +1,23 @@
+using System;
 using UnityEngine;
 
 /// <summary>
-/// The main screen with the stage list. The back key asks whether to quit.
+/// The main screen with the stage list. The back key asks whether to quit; its first showing on a
+/// new day opens the attendance popup.
 /// </summary>
 public class MainScene : UIScreen
 {
+    // lastTimeReward holds the local time of the last attendance gift in DateTime ticks.
+    void OnEnable()
+    {
+        if (new DateTime(PlayerInfo.Instance.lastTimeReward).Date < DateTime.Now.Date)
+        {
+            PlayerInfo.Instance.attendanceDay++;
+            PlayerInfo.Instance.lastTimeReward = DateTime.Now.Ticks;
+            UIManager.Instance.showPopup("AttendancePopup");
+        }
+    }
+
     public override bool backkey()
     {
         UIManager.Instance.showPopup("QuitPopup");

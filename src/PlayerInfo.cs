@@ -467,8 +467,6 @@ public class PlayerInfo : MonoBehaviour {
 				_isEffect	= value;
 				_isDirty	= true;
 			}
-			// The effect toggle drives the same BGM mute call, inverted.
-			SoundManager.SetMuteBgm ( !isEffect );
 			save ();
 		}
 	}

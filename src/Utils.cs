@@ -115,7 +115,7 @@ public class Utils : MonoBehaviour {
 		string retVal = number.ToString();
 
 		int count = 0;
-		for (int i = retVal.Length; i > 0; i--) {
+		for (int i = retVal.Length; i > (number < 0 ? 1 : 0); i--) {
 			if( count > 0 && count % 3 == 0)
 				retVal = retVal.Insert (i, ",");
 			count++;

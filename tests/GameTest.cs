@@ -6,8 +6,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Every test starts from a reset engine with the scenes registered, an English US locale and an
-// empty persistent data folder.
+// Every test starts from a reset engine with the scenes registered, an English US locale and a
+// persistent data folder that holds only today's attendance gift.
 public abstract class GameTest : IDisposable
 {
     protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
         Host.Locale = "en_US.UTF-8";
         Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = dataDir;
+        // Today's attendance gift counts as given, so its popup does not cover the main screen.
+        PlayerInfo.Instance.lastTimeReward = DateTime.Now.Ticks;
     }
 
     // Boots from the first scene, the way the app starts, and waits out the splash.

@@ -28,9 +28,6 @@ public class SettingsTests : GameTest
         settings.setBgm();
         Assert.False(PlayerInfo.Instance.isBgm);
         Assert.True(Speaker.mute);
-        settings.setBgm();
-        Assert.False(Speaker.mute);
-        settings.setBgm();
 
         int played = Speaker.played.Count;
         settings.setEffect();
@@ -38,14 +35,19 @@ public class SettingsTests : GameTest
         settings.showShare();
         Assert.Equal(played, Speaker.played.Count);
         settings.setEffect();
+        Assert.True(Speaker.mute);
         settings.showShare();
         Assert.Equal(played + 2, Speaker.played.Count);
+        settings.setEffect();
 
         Host.Reset();
         Scenes.Register();
         Boot();
         Assert.False(PlayerInfo.Instance.isBgm);
+        Assert.False(PlayerInfo.Instance.isEffect);
         Assert.True(Speaker.mute);
+        OpenSettings().setBgm();
+        Assert.False(Speaker.mute);
     }
 
     [Fact]

@@ -13,6 +13,8 @@ public class UtilsTests
         Assert.Equal("2M", CALDATO.Utils.getNumberUnit(2000000));
         Assert.Equal("1,500,000K", CALDATO.Utils.getLongNumberUnit(1500000000));
         Assert.Equal("-1,234,567", CALDATO.Utils.getCommaNum(-1234567));
+        Assert.Equal("-123,456", Utils.getCommaNum(-123456));
+        Assert.Equal("-123,456", CALDATO.Utils.getCommaNum(-123456));
         Assert.Equal("", CALDATO.Utils.getLongNumberUnit(-5));
     }
 }

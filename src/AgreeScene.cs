@@ -16,13 +16,7 @@ public class AgreeScene : MonoBehaviour {
 	
 	public void setAgree(){
 		PlayerInfo.Instance.isAgreeInfo = true;
-		bool isFirstTime = PlayerInfo.Instance.isFirstTime;
-		bool isMoreView = MoreManager.Instance.isMoreViewOk();
-		if(isFirstTime == true || isMoreView == false) {
-			UIManager.Instance.changeScene ("GameScene");
-		} else {
-			UIManager.Instance.changeScene ("MoreScene");
-		}
+		GdprScene.gotoNextScene ();
 	}
 	
 	public void setDisagree(){

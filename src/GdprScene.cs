@@ -65,15 +65,7 @@ public class GdprScene : MonoBehaviour {
 				} else if (GdprManager.Instance.isGdprPopOn == true) {
 					_loadingPanel.SetActive (false);
 				} else {
-					bool isFirstTime = PlayerInfo.Instance.isFirstTime;
-					bool isMoreView = MoreManager.Instance.isMoreViewOk();
-					// First-time players and devices where the cross-promotion page cannot be
-					// shown go straight to the game.
-					if(isFirstTime == true || isMoreView == false) {
-						UIManager.Instance.changeScene ("GameScene");
-					} else {
-						UIManager.Instance.changeScene ("MoreScene");
-					}
+					gotoNextScene ();
 				}
 			}
 			yield return new WaitForEndOfFrame ();
@@ -81,6 +73,14 @@ public class GdprScene : MonoBehaviour {
 	}
 	public void setAgree(){
 		GdprManager.Instance.setAgree ();
+		gotoNextScene ();
+	}
+	
+	/// <summary>
+	/// Leaves a consent screen: first-time players and devices where the cross-promotion page
+	/// cannot be shown go straight to the game, others to the cross-promotion page.
+	/// </summary>
+	public static void gotoNextScene(){
 		bool isFirstTime = PlayerInfo.Instance.isFirstTime;
 		bool isMoreView = MoreManager.Instance.isMoreViewOk();
 		if(isFirstTime == true || isMoreView == false) {

@@ -183,10 +183,11 @@ public class BallManager : MonoBehaviour {
 			}
 			Ball ball = Instantiate(_ballPrefab[ballKind]).GetComponent<Ball>();
 			ball.transform.SetParent(_playerBall[Game.Instance.currentPlayer]);
+			// reset comes first: until Start, the ball's reset position is still zero.
+			ball.reset();
 			ball.transform.position = new Vector3(pos - posIdx * BALL_SIZE, 0f, 0f);
 			// The new idx is the list position, so idx stays unique across all of _balls.
 			ball.idx = _balls.Count;
-			ball.reset();
 			_balls.Add(ball);
 			posIdx++;
 			createBallCount++;

@@ -383,7 +383,7 @@ public class Game : MonoBehaviour {
 		bool isClear = false;
 		switch (GameManager.Instance.gameType) {
 		case GameManager.GameType.CAN:
-			isClear = !_obstacleManager.isLeftObstacle();
+			isClear = !obstacleManager.isLeftObstacle();
 			break;
 		case GameManager.GameType.PANEL:
 		case GameManager.GameType.PLATE:

@@ -78,7 +78,8 @@ public class MultiPanelPlate : MonoBehaviour
     /// </summary>
     Vector3 defaultConnectAnchor = Vector3.zero;
     /// <summary>
-    /// A plate breaks on its second hit, or on the first hit from a ball with power above 4.
+    /// A plate breaks on its second hit, or on the first hit from a ball with power above 4; a
+    /// broken plate has hp 0 until reset.
     /// </summary>
     int _hp = 2;
     public void init()
@@ -123,8 +124,9 @@ public class MultiPanelPlate : MonoBehaviour
         {
             return;
         }
-        // Layer bitmask test: only the Ball and Fireball layers react.
-        if (((1 << collision.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        // Layer bitmask test: only the Ball and Fireball layers react, and a broken plate (hp 0)
+        // takes no more hits while it falls.
+        if (((1 << collision.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0 || _hp <= 0)
         {
             return;
         }
@@ -150,6 +152,7 @@ public class MultiPanelPlate : MonoBehaviour
 
         if (power > 4 || _hp <= 1)
         {
+            _hp = 0;
 
             // Removing the hinge lets the plate fall freely under physics.
             Destroy(hj);
@@ -258,6 +261,7 @@ public class MultiPanelPlate : MonoBehaviour
 
         if (isDown)
         {
+            _hp = 0;
             // A fireball break hides the plate at once instead of letting it fall.
             if ( isFireball )
             {

@@ -83,7 +83,7 @@ public class Obstacle : MonoBehaviour
     public virtual void reset()
     {
         // Turned kinematic while the pose is set so physics does not fight the teleport, then
-        // released with zero velocity.
+        // released with zero velocity and no spin.
         if (rBody != null)
         {
             rBody.isKinematic = true;
@@ -96,6 +96,7 @@ public class Obstacle : MonoBehaviour
         {
             rBody.isKinematic = false;
             rBody.velocity = Vector3.zero;
+            rBody.angularVelocity = Vector3.zero;
         }
     }
 

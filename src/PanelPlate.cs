@@ -67,8 +67,9 @@ public class PanelPlate : MonoBehaviour
     /// <param name="collision"></param>
     void OnCollisionEnter(Collision collision)
     {
-        // Same hit rule as MultiPanelPlate, with no turn check.
-        if (((1 << collision.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        // Same hit rule as MultiPanelPlate, with no turn check. A broken plate (hp 0) takes no
+        // more hits while it falls.
+        if (((1 << collision.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0 || _hp <= 0)
         {
             return;
         }
@@ -94,6 +95,7 @@ public class PanelPlate : MonoBehaviour
         if (power > 4 || _hp <= 1)
         {
             //판넬이 부셔짐
+            _hp = 0;
 
             Destroy(hj);
 

@@ -32,13 +32,12 @@ public class PlayerInfo : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// When init created this object from inside the Instance getter, _instance is already set
-	/// while Awake runs here; the object then takes the destroy branch rather than being kept
-	/// across scene loads.
+	/// A second PlayerInfo is destroyed; the one that init found or created, which may already be
+	/// _instance while its Awake runs here, is kept across scene loads.
 	/// </summary>
 	void	Awake ()
 	{
-		if ( _instance	!= null )
+		if ( _instance	!= null && _instance != this )
 		{
 			Destroy ( this.gameObject );
 		}
@@ -177,10 +176,14 @@ public class PlayerInfo : MonoBehaviour {
 		get { return _equipBall; }
 		set
 		{
-			// This setter neither marks dirty nor saves, so an equip change reaches disk only with
-			// the next save that writes.
+			if ( _equipBall != value )
+			{
+				_isDirty	= true;
+				_isCloud	= true;
+			}
 			_equipBall	= value;
 			if ( ballChange != null ) ballChange ( equipBall );
+			save ();
 		}
 	}
 	
@@ -941,25 +944,35 @@ public class PlayerInfo : MonoBehaviour {
 		}
 		FileStream fs = new FileStream ( filePath, FileMode.Open );
 		BinaryReader binReader = new BinaryReader ( fs );
-        int dataLength = binReader.ReadInt32();
-        byteData = binReader.ReadBytes(dataLength);
+		try
+		{
+            int dataLength = binReader.ReadInt32();
+            byteData = binReader.ReadBytes(dataLength);
 
-        // 유니티 내부파일을 수정하면 체크섬 불일치가 뜰수있음.
-        long check_sum_recieved = binReader.ReadInt64();
-        long check_sum_compared = 0;
-        for( long i = 0; i < dataLength; ++i) check_sum_compared += byteData[i];
-        // On a checksum mismatch the file is ignored and the in-memory defaults stay, so a damaged
-        // file looks the same as a first launch.
-        if(!check_sum_recieved.Equals(check_sum_compared))
-        {
-            binReader.Close ();
-            fs.Close ();
-            return;
-        }
+            // 유니티 내부파일을 수정하면 체크섬 불일치가 뜰수있음.
+            long check_sum_recieved = binReader.ReadInt64();
+            long check_sum_compared = 0;
+            for( long i = 0; i < dataLength; ++i) check_sum_compared += byteData[i];
+            // On a checksum mismatch the file is ignored and the in-memory defaults stay, so a damaged
+            // file looks the same as a first launch.
+            if(!check_sum_recieved.Equals(check_sum_compared))
+            {
+                binReader.Close ();
+                fs.Close ();
+                return;
+            }
         
-		jsonParse ( Encoding.UTF8.GetString ( byteData ) );
-        binReader.Close ();
-		fs.Close ();
+			jsonParse ( Encoding.UTF8.GetString ( byteData ) );
+		}
+		catch ( EndOfStreamException )
+		{
+			// A file cut short (a save that never finished) is ignored like a checksum mismatch.
+		}
+		finally
+		{
+            binReader.Close ();
+			fs.Close ();
+		}
 	}
 
 	#region 제이슨 생성 

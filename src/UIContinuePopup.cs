@@ -38,6 +38,10 @@ public class UIContinuePopup : UIScreen {
             _imgContinue.SetNativeSize();
             _imgPriceFree.sprite = _sprPriceFreeJa;
             _imgPriceFree.SetNativeSize();
+            _imgYes.sprite = _sprYesJa;
+            _imgYes.SetNativeSize();
+            _imgNo.sprite = _sprNoJa;
+            _imgNo.SetNativeSize();
         }
     }
 

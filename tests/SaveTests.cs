@@ -32,7 +32,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void FileWhoseSumDoesNotMatchIsIgnored()
+    public void FileWhoseSumDoesNotMatchOrThatIsCutShortIsIgnored()
     {
         PlayerInfo.Instance.gold = 1234;
         byte[] file = File.ReadAllBytes(SavePath);
@@ -44,6 +44,16 @@ public class SaveTests : GameTest
         Host.Reset();
         Scenes.Register();
         Boot();
+        Assert.Equal(5000, PlayerInfo.Instance.gold);
+
+        // A save that never finished: the start goes on with the defaults.
+        PlayerInfo.Instance.gold = 1234;
+        file = File.ReadAllBytes(SavePath);
+        File.WriteAllBytes(SavePath, file.Take(file.Length / 2).ToArray());
+        Host.Reset();
+        Scenes.Register();
+        Boot();
+        Assert.Equal("GameScene", Host.CurrentScene);
         Assert.Equal(5000, PlayerInfo.Instance.gold);
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -29,11 +30,44 @@ public class StageRulesTests : GameTest
         StartStage(1);
         var balls = Game.Instance.ballManager;
         Assert.Equal(4, balls.getLeftBall(0));
-        ThrowAway();
+        Player.FlickAt(new Vector3(4, 1, 13));
+        // The fifth ball is made at the left end of the rack (0.6 .. -0.6), not at the origin.
+        Assert.Equal(-1f, balls._balls[4].transform.position.x, 3);
+        Host.Seconds(1f);
         Assert.Equal(4, balls.getLeftBall(0));
         ThrowAway();
         Assert.Equal(3, balls.getLeftBall(0));
         Assert.Equal(5, balls.createBallCount);
+    }
+
+    // A panel plate broken by a strong ball falls and takes no more hits: not a second strong
+    // ball (it would score twice), nor a weaker one thrown just before (its hinge is gone).
+    [Fact]
+    public void BrokenPanelPlateTakesNoMoreHits()
+    {
+        StartStage(2);
+        var plates = Object.FindObjectsOfType<PanelPlate>().OrderBy(p => int.Parse(p.GetComponent<TextMesh>().text)).ToList();
+        int first = int.Parse(plates[0].GetComponent<TextMesh>().text), second = int.Parse(plates[1].GetComponent<TextMesh>().text);
+        Player.FlickAt(plates[0].transform.position);
+        Player.FlickAt(plates[0].transform.position);
+        Host.Seconds(1f);
+        Assert.Equal(first, Game.Instance.score);
+
+        var weak = Player.NextBall();
+        Vector2 from = Host.WorldToScreen(weak.transform.position), to = Host.WorldToScreen(plates[1].transform.position);
+        Host.Touch(TouchPhase.Began, from.x, from.y);
+        Host.Frame();
+        for (int i = 0; i < 18; i++)
+        {
+            Host.Touch(TouchPhase.Moved, to.x, to.y);
+            Host.Frame();
+        }
+        Host.Touch(TouchPhase.Ended, to.x, to.y);
+        Host.Frame();
+        Assert.Equal(3, weak.power);
+        Player.FlickAt(plates[1].transform.position);
+        Host.Seconds(1f);
+        Assert.Equal(first + second, Game.Instance.score);
     }
 
     [Fact]

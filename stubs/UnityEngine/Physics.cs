@@ -23,6 +23,8 @@ namespace UnityEngine
         bool _isKinematic;
         internal bool _sleeping = true;
         public bool useGravity = true;
+        // Kept for the scripts that clear it; bodies here do not spin.
+        public Vector3 angularVelocity;
         public float mass = 1f;
         public RigidbodyConstraints constraints;
 

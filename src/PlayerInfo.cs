@@ -957,8 +957,6 @@ public class PlayerInfo : MonoBehaviour {
             // file looks the same as a first launch.
             if(!check_sum_recieved.Equals(check_sum_compared))
             {
-                binReader.Close ();
-                fs.Close ();
                 return;
             }
         

@@ -128,7 +128,7 @@ public class Adapter : MonoBehaviour
             case 6: // GET NOWAY
                 if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI)
                 {
-                    Game.Instance.isWin = -1;
+                    Game.Instance.isWin = Def.LOSE;
                     Game.Instance.isGameOver = true;
                     Game.Instance.checkGameOver();
                 }
@@ -137,7 +137,7 @@ public class Adapter : MonoBehaviour
             case 7: // GET POINT
                 if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI)
                 {
-                    Game.Instance.isWin = 1;
+                    Game.Instance.isWin = Def.WIN;
                     Game.Instance.isGameOver = true;
                     Game.Instance.checkGameOver();
                 }
@@ -158,13 +158,13 @@ public class Adapter : MonoBehaviour
                 Game.Instance.ballManager.reset(false);
                 if (UnityEngine.Random.Range(0, 2) == 0)
                 {
-                    Game.Instance.currentPlayer = 0;
+                    Game.Instance.currentPlayer = Def.PLAYER_1;
                 }
                 else
                 {
-                    Game.Instance.currentPlayer = 2;
+                    Game.Instance.currentPlayer = Def.PLAYER_MULTI;
                 }
-                GameManager.Instance.enemyBallType = UnityEngine.Random.Range(0, 14);
+                GameManager.Instance.enemyBallType = UnityEngine.Random.Range(0, Def.BALL_PRODUCT_COUNT);
                 Game.Instance.isInfinityBall = false;
                 Game.Instance.ballManager.setBall(0, 3);
                 Game.Instance.ballManager.setBall(1, 3);
@@ -337,13 +337,13 @@ public class Adapter : MonoBehaviour
         }
 
         int ballType = (int)secondData[2];
-        if(ballType >= 14)
+        if(ballType >= Def.BALL_PRODUCT_COUNT)
         {
-            ballType = 13;
+            ballType = Def.BALL_PRODUCT_COUNT - 1;
         }
         GameManager.Instance.enemyBallType = ballType;
 
-        GameManager.Instance.startPlayer = isFirst ? 0 : 2;
+        GameManager.Instance.startPlayer = isFirst ? Def.PLAYER_1 : Def.PLAYER_MULTI;
         Game.Instance.currentPlayer = GameManager.Instance.startPlayer;
         GameManager.Instance.isComputer = false;
         GameManager.Instance.gameMode = GameManager.GameMode.MULTI;

@@ -92,7 +92,7 @@ public class Ball : MonoBehaviour {
 		isAlive = true;
 		isFireball = false;
 		setFireballEffect (Game.Instance.isFireball);
-		gameObject.layer = LayerMask.NameToLayer ("Ball");
+		gameObject.layer = LayerMask.NameToLayer (Def.MASK_BALL);
 		_isEffectAble = true;
 		_isHitGroundSound = false;
 	}
@@ -108,7 +108,7 @@ public class Ball : MonoBehaviour {
 		// The control point is raised 0.2*dz and lowered 0.02*power*dz. With dz 10 that is +1.8 at
 		// power 1 and +1.0 at power 5. It uses the raw argument, so power 0 gives +2.0.
 		Vector3 medPos = (transform.position + targetPos) * 0.5f + new Vector3 (0f, dz * 0.2f - power * dz * 0.02f, 0f);
-		if (GameManager.Instance.gameMode != GameManager.GameMode.MULTI || Game.Instance.currentPlayer == 0) {
+		if (GameManager.Instance.gameMode != GameManager.GameMode.MULTI || Game.Instance.currentPlayer == Def.PLAYER_1) {
 			if (!Game.Instance.isFireball && !Game.Instance.isFreeze) {
 				// Wind moves only the end point, after the control point is fixed, so the curve
 				// bends late. With wind 2 at z 13, x shifts by 0.3.
@@ -127,7 +127,7 @@ public class Ball : MonoBehaviour {
 			isFireball = isFireballThrow;
 			rBody.mass = 1000;
 			gameObject.GetComponent<SphereCollider> ().radius = originalRadius * 1.4f;
-			gameObject.layer = LayerMask.NameToLayer ("Fireball");
+			gameObject.layer = LayerMask.NameToLayer (Def.MASK_FIREBALL);
 		}
 		if (isFireballThrow) {
 			SoundManager.PlaySound (_soundFireballFire, 1f);
@@ -193,7 +193,7 @@ public class Ball : MonoBehaviour {
 			// collides along the way.
 			rBody.velocity = (nextPos - transform.position) * 10f;
 		} else if (_bezierLine == null) {
-			if (transform.position.x < -0.6f || transform.position.x > 0.6f) {
+			if (transform.position.x < -Def.READY_AREA_LIMIT_X || transform.position.x > Def.READY_AREA_LIMIT_X) {
 				if (!Input.anyKey) {
 					Vector3 targetPos = transform.position;
 					targetPos.x = 0.5f;
@@ -224,7 +224,7 @@ public class Ball : MonoBehaviour {
 		if (collision.gameObject.layer == LayerMask.NameToLayer ("ReadyArea"))
 			return;
 
-		if ((1 << collision.gameObject.layer & LayerMask.GetMask("Ball", "Fireball")) != 0)
+		if ((1 << collision.gameObject.layer & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) != 0)
 			return;
 
 		// Only one impact effect plays per throw, until reset.
@@ -344,7 +344,7 @@ public class Ball : MonoBehaviour {
 					endData.Add ((byte)ReplaySystem.Instance._targetIndex [i]);
 				}
 				byte[] sended = new byte[endData.Count+1];
-				sended [0] = 0;
+				sended [0] = Def.MULTI_DATA;
 				for (int i = 0; i < endData.Count; i++) {
 					sended [i + 1] = endData [i];
 				}

@@ -93,9 +93,9 @@ public class BallManager : MonoBehaviour {
 
 		// Any ball type of 14 or more gets a random pick from the first 14 prefabs, so _ballPrefab
 		// needs at least 14 entries.
-		if(ballKind >= 14)
+		if(ballKind >= Def.BALL_PRODUCT_COUNT)
 		{
-			ballKind = Random.Range(0, 14);
+			ballKind = Random.Range(0, Def.BALL_PRODUCT_COUNT);
 		}
 		for (int i = 0; i < count && i < MAXIMUM_BALL_COUNT; i++) {
 			GameObject o = Instantiate(_ballPrefab[ballKind]);
@@ -170,16 +170,16 @@ public class BallManager : MonoBehaviour {
 		if (activeBallCount < MAXIMUM_BALL_COUNT) {
 
 			int ballKind = 0;
-			if (Game.Instance.currentPlayer == 2) {
+			if (Game.Instance.currentPlayer == Def.PLAYER_MULTI) {
 				ballKind = GameManager.Instance.enemyBallType;
 			}
 			else {
 				ballKind = PlayerInfo.Instance.equipBall;
 			}
 
-			if(ballKind >= 14)
+			if(ballKind >= Def.BALL_PRODUCT_COUNT)
 			{
-				ballKind = Random.Range(0, 14);
+				ballKind = Random.Range(0, Def.BALL_PRODUCT_COUNT);
 			}
 			Ball ball = Instantiate(_ballPrefab[ballKind]).GetComponent<Ball>();
 			ball.transform.SetParent(_playerBall[Game.Instance.currentPlayer]);
@@ -206,7 +206,7 @@ public class BallManager : MonoBehaviour {
 			{			
 				float sizeZ = Game.Instance.wind * (ReplaySystem.Instance._endPos.z / 13f) * 0.15f;
 				ReplaySystem.Instance._startPos.x = ReplaySystem.Instance._endPos.x - sizeZ;
-				ReplaySystem.Instance._startPos.x = Mathf.Clamp(ReplaySystem.Instance._startPos.x, -0.6f, 0.6f);				
+				ReplaySystem.Instance._startPos.x = Mathf.Clamp(ReplaySystem.Instance._startPos.x, -Def.READY_AREA_LIMIT_X, Def.READY_AREA_LIMIT_X);				
 				ball.transform.position = ReplaySystem.Instance._startPos;
 				ball.setThrow(ReplaySystem.Instance._endPos, ReplaySystem.Instance._power, ReplaySystem.Instance._isFireball);
 			}
@@ -313,7 +313,7 @@ public class BallManager : MonoBehaviour {
 		refillBall();
 
 		// On level 1, the first throw closes the tutorial popups.
-		if (PlayerInfo.Instance.level == 1 && throwBallCount == 1)
+		if (PlayerInfo.Instance.level == Def.TUTORIAL_THROW && throwBallCount == 1)
 		{
 			UIManager.Instance.closeAllPopup();
 		}
@@ -402,7 +402,7 @@ public class BallManager : MonoBehaviour {
 	private void onTouch(TouchPhase phase, int id, float x, float y, float dx, float dy) {
 
 		// In online play, touches on the opponent's turn only raise an alert.
-		if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI && Game.Instance.currentPlayer != 0) {
+		if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI && Game.Instance.currentPlayer != Def.PLAYER_1) {
 			
 			isTouchAlert = true;
 			return;
@@ -429,7 +429,7 @@ public class BallManager : MonoBehaviour {
 			_startPosY = y;
 			Ray ray = Camera.main.ViewportPointToRay(new Vector3(x, y, 0f));
 			RaycastHit hitInfo;
-			if (Physics.Raycast(ray, out hitInfo, Mathf.Infinity, LayerMask.GetMask("Ball", "Fireball"))) //This function returns true or false depending on if an object it hits.
+			if (Physics.Raycast(ray, out hitInfo, Mathf.Infinity, LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL))) //This function returns true or false depending on if an object it hits.
 			{
 				// Only a ball with power 0 can be picked, so a ball already in flight cannot be
 				// grabbed again.

@@ -122,7 +122,7 @@ public class ButtonManager : MonoBehaviour {
         SoundManager.PlaySound(_soundButton, 1.0f);
         GameManager.Instance.gameMode = GameManager.GameMode.STAGE;
         PlayerInfo.Instance.level = _number;
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.mapTool.load(_number);
         UIManager.Instance.switchScreen("IngameScene", 0);

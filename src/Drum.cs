@@ -21,7 +21,7 @@ public class Drum : Obstacle
 
     void OnTriggerEnter(Collider other)
     {
-        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0 || !isReady)
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0 || !isReady)
         {
             return;
         }

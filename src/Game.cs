@@ -109,17 +109,17 @@ public class Game : MonoBehaviour {
 
 			if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI) {
 				// 상대 턴 일때.
-				if (currentPlayer == 2) {
+				if (currentPlayer == Def.PLAYER_MULTI) {
 					if(GameManager.Instance.multiData.Count > 0) {
 						Debug.Log("multiData Count : " + GameManager.Instance.multiData.Count);
 						byte[] data = GameManager.Instance.multiData.Dequeue();
 						// Ball packet: [0]=type, [1]=ball idx, [2]=power, [3..5]=flags, [6..17]
 						// start xyz and [18..29] end xyz as floats, [30]=target count, then one
 						// byte per target. Packets shorter than that are dropped.
-						if (data == null || data.Length == 0 || (data[0] == 0 && (data.Length < 31 || data.Length < 31 + data[30]))) {
+						if (data == null || data.Length == 0 || (data[0] == Def.MULTI_DATA && (data.Length < 31 || data.Length < 31 + data[30]))) {
 							Debug.Log("invalid multiData length");
 						}
-						else if(data[0] == 0) { // ball
+						else if(data[0] == Def.MULTI_DATA) { // ball
 							ReplaySystem.Instance.resetHitInfo();
 							ReplaySystem.Instance.resetThrowInfo();
 							ReplaySystem.Instance._ballIndex = data[1];
@@ -151,7 +151,7 @@ public class Game : MonoBehaviour {
 							Debug.Log("shoot multi ball");
 							ReplaySystem.Instance.replay();
 						}
-						else if (data[0] == 1) { // skip
+						else if (data[0] == Def.MULTI_SKIP) { // skip
 							ballManager.setDisableBall(1);
 							setNextTurn(true);
 						}
@@ -187,7 +187,7 @@ public class Game : MonoBehaviour {
 			break;
 		case KeyCode.Y:
 			byte[] data = new byte[1];
-			data[0] = 1;
+			data[0] = Def.MULTI_SKIP;
 			GameManager.Instance.multiData.Enqueue(data);
 			break;
 		case KeyCode.Alpha1:
@@ -233,12 +233,12 @@ public class Game : MonoBehaviour {
 			} else {
 				// A turn lasts 10 s. On a local timeout the skip is sent to the peer. A silent
 				// online opponent gets until 20 s, then is treated as having left.
-				if (_playTime > 10f) {
+				if (_playTime > Def.TURN_LIMIT_TIME) {
 					if (isMyTurn) {
 						ballManager.setDisableBall(0);
 						if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI) {
 							byte[] data = new byte[1];
-							data[0] = 1;
+							data[0] = Def.MULTI_SKIP;
 							Adapter.Instance.send(MESSAGE.DATA, data);
 						}
 						setNextTurn(true);
@@ -283,7 +283,7 @@ public class Game : MonoBehaviour {
 	public int enemyScore { get; set; }
 	public bool isMyTurn {
 		get {
-			return currentPlayer == 0;
+			return currentPlayer == Def.PLAYER_1;
 		}
 	}
 	public int currentPlayer { get; set; }
@@ -350,23 +350,23 @@ public class Game : MonoBehaviour {
 				isGameOver = true;
 				isGameOverPopup = true;
 
-				isWin = 1;
+				isWin = Def.WIN;
 				UIManager.Instance.showPopup("GameoverPopup", 0, true);
 			}
 		} else if (!checkPlayAble()) {
 
 			if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE || GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE) {
-				isWin = -1;
+				isWin = Def.LOSE;
 
 				UIManager.Instance.showPopup("ContinuePopup", 0, true);
 			} else if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI) {
 					if (!isGameOver) {
 						// The result is kept if the game already ended some other way.
-						isWin = score == enemyScore ? 0 : score > enemyScore ? 1 : -1;
+						isWin = score == enemyScore ? Def.DRAW : score > enemyScore ? Def.WIN : Def.LOSE;
 					}
 					UIManager.Instance.showPopup("GameoverPopup", 0, true);
 			} else {
-				isWin = score == enemyScore ? 0 : score > enemyScore ? 1 : -1;
+				isWin = score == enemyScore ? Def.DRAW : score > enemyScore ? Def.WIN : Def.LOSE;
 				UIManager.Instance.showPopup("GameoverPopup", 0, true);
 			}
 			 
@@ -436,16 +436,16 @@ public class Game : MonoBehaviour {
 
 		SoundManager.PlaySound(_soundTurnOver, 1f);
 
-		if (currentPlayer == 0) {
+		if (currentPlayer == Def.PLAYER_1) {
 			// Player indices: 1 is the local second player, 2 is the online opponent. Both use
 			// rack 1.
 			if (GameManager.Instance.gameMode == GameManager.GameMode.TWO_PLAYER) {
-				currentPlayer = 1;
+				currentPlayer = Def.PLAYER_2;
 			} else if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI) {
-				currentPlayer = 2;
+				currentPlayer = Def.PLAYER_MULTI;
 			}
 		} else {
-			currentPlayer = 0;
+			currentPlayer = Def.PLAYER_1;
 		}
 
 		isShoot = false;

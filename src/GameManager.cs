@@ -452,7 +452,7 @@ public class GameManager : MonoBehaviour
         {
             for (int i = 0; i < _price.Length; ++i)
             {
-                _price[i] = "BUY";
+                _price[i] = Def.INAPP_PRICE;
             }
         }
     }
@@ -461,7 +461,7 @@ public class GameManager : MonoBehaviour
     {
         if (_price == null || string.IsNullOrEmpty(_price[index]))
         {
-            return "BUY";
+            return Def.INAPP_PRICE;
         }
         return _price[index];
     }

@@ -84,9 +84,9 @@ public class GdprScene : MonoBehaviour {
 		bool isFirstTime = PlayerInfo.Instance.isFirstTime;
 		bool isMoreView = MoreManager.Instance.isMoreViewOk();
 		if(isFirstTime == true || isMoreView == false) {
-			UIManager.Instance.changeScene ("GameScene");
+			UIManager.Instance.changeScene (Def.SCENE_MAIN);
 		} else {
-			UIManager.Instance.changeScene ("MoreScene");
+			UIManager.Instance.changeScene (Def.SCENE_MORE);
 		}
 	}
 	

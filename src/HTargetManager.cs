@@ -18,7 +18,7 @@ public class HTargetManager : Obstacle
 
     void OnTriggerEnter(Collider other)
     {
-        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0)
         {
             return;
         }

@@ -25,28 +25,28 @@ public class Initialize : MonoBehaviour
         yield return new WaitForSeconds(3);
         if(!PlayerInfo.Instance.isAgreeInfo && GameManager.Instance.isKorLan)
         {
-            UIManager.Instance.changeScene("AgreeScene");
+            UIManager.Instance.changeScene(Def.SCENE_AGREE);
             yield break;
         }
         else if(GdprManager.Instance.isGdprIpChecking == true)
         {
-            UIManager.Instance.changeScene("GdprScene");
+            UIManager.Instance.changeScene(Def.SCENE_GDPR);
             yield break;
         }
         else if(GdprManager.Instance.isGdprPopOn == true)
         {
-            UIManager.Instance.changeScene("GdprScene");
+            UIManager.Instance.changeScene(Def.SCENE_GDPR);
             yield break;
         }
         bool isFirst = PlayerInfo.Instance.isFirstTime;
         bool isMore = MoreManager.Instance.isMoreViewOk();
         if (isFirst || !isMore)
         {
-            UIManager.Instance.changeScene("GameScene");
+            UIManager.Instance.changeScene(Def.SCENE_MAIN);
         }
         else
         {
-            UIManager.Instance.changeScene("MoreScene");
+            UIManager.Instance.changeScene(Def.SCENE_MORE);
         }
     }
 }

@@ -39,7 +39,7 @@ public class MainScene : UIScreen
         Game.Instance.isInfinityBall = false;
         Game.Instance.ballManager.setBall(0, 3);
         Game.Instance.ballManager.setBall(1, 3);
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.mapTool.setTheme(GameManager.GameType.PANEL);
         Game.Instance.mapTool.setGround(GameManager.GameType.PANEL);

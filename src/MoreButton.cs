@@ -27,7 +27,7 @@ public class MoreButton : MonoBehaviour {
 			Adapter.Instance.send (MESSAGE.MOREGAMES_DEV);
 			break;
 		case MOREBUTTON_TYPE.START:
-			UIManager.Instance.changeScene("GameScene");
+			UIManager.Instance.changeScene(Def.SCENE_MAIN);
 			break;
 		}
 	}

@@ -126,7 +126,7 @@ public class MultiPanelPlate : MonoBehaviour
         }
         // Layer bitmask test: only the Ball and Fireball layers react, and a broken plate (hp 0)
         // takes no more hits while it falls.
-        if (((1 << collision.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0 || _hp <= 0)
+        if (((1 << collision.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0 || _hp <= 0)
         {
             return;
         }

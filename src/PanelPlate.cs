@@ -69,7 +69,7 @@ public class PanelPlate : MonoBehaviour
     {
         // Same hit rule as MultiPanelPlate, with no turn check. A broken plate (hp 0) takes no
         // more hits while it falls.
-        if (((1 << collision.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0 || _hp <= 0)
+        if (((1 << collision.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0 || _hp <= 0)
         {
             return;
         }
@@ -152,7 +152,7 @@ public class PanelPlate : MonoBehaviour
     {
         // A fireball hides the parent panel group as a whole, but only this plate's number is
         // scored.
-        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Fireball")) == 0)
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask(Def.MASK_FIREBALL)) == 0)
         {
             return;
         }

@@ -58,7 +58,7 @@ public class Parasuit : Obstacle
 
     void OnTriggerEnter(Collider other)
     {
-        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0)
         {
             return;
         }

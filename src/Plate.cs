@@ -24,7 +24,7 @@ public class Plate : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         // Any ball or fireball that touches the plate breaks it and scores 1.
-        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0)
         {
             return;
         }

@@ -187,7 +187,7 @@ public class PlayerInfo : MonoBehaviour {
 		}
 	}
 	
-	private	bool[]					_ownedBall							= new bool[14];
+	private	bool[]					_ownedBall							= new bool[ Def.BALL_PRODUCT_COUNT ];
 	public	delegate	void		delegateBallChange			( int equitBallIndex );
 	public event delegateBallChange	ballChange;
 	public	bool					isOwnedBall			( int index )
@@ -284,7 +284,7 @@ public class PlayerInfo : MonoBehaviour {
 		}
 	}
 
-	private int[]					_clearGrade							= new int[ 1000 ];
+	private int[]					_clearGrade							= new int[ Def.MAX_STAGE ];
 	/// <summary>
 	/// Stage numbers start at 1. Stage 0, negative stages or stages past 1000 read as grade 0.
 	/// </summary>
@@ -322,7 +322,7 @@ public class PlayerInfo : MonoBehaviour {
 			int	total	= 0;
 			int	star	= 0;
 			// Grades above 3 count as 3, so the total runs from 0 to 3000.
-			for ( int i = 0; i < 1000; i ++ )
+			for ( int i = 0; i < Def.MAX_STAGE; i ++ )
 			{
 				star	= getClearGrade ( i + 1 );
 				if ( star > 3 )	 total += 3;
@@ -884,7 +884,7 @@ public class PlayerInfo : MonoBehaviour {
 		// The file layout is a 4-byte payload length, the UTF-8 JSON bytes, then an 8-byte sum of
 		// those bytes; load reads the same three parts in this order, so changing one side alone
 		// makes every existing file fail the checksum.
-		string filePath			= string.Format ( "{0}{1}", Application.persistentDataPath, "/player.dat" );
+		string filePath			= string.Format ( "{0}{1}", Application.persistentDataPath, Def.SAVE_DATA );
 		byte[] byteData			= Encoding.UTF8.GetBytes ( jsonData );
 		FileStream fs			= new FileStream ( filePath, FileMode.Create );
 		BinaryWriter binWriter	= new BinaryWriter ( fs );
@@ -936,7 +936,7 @@ public class PlayerInfo : MonoBehaviour {
 	
 	public void	load ()
 	{
-		string filePath = string.Format ( "{0}{1}", Application.persistentDataPath, "/player.dat" );
+		string filePath = string.Format ( "{0}{1}", Application.persistentDataPath, Def.SAVE_DATA );
 		byte[] byteData = null;
 		if ( !File.Exists ( filePath ) )
 		{

@@ -39,7 +39,7 @@ public class QuitPopup : UIScreen {
     public void moregames() {
         SoundManager.PlaySound(_soundButton);
         // Falls back to the native more-games page when the in-game view is not ready.
-        if (MoreManager.Instance.isMoreViewOk()) UIManager.Instance.changeScene("MoreScene");
+        if (MoreManager.Instance.isMoreViewOk()) UIManager.Instance.changeScene(Def.SCENE_MORE);
         else { Adapter.Instance.send(MESSAGE.MOREGAMES_DEV); }
     }
 }

@@ -150,7 +150,7 @@ public class RTarget : Obstacle
     void OnTriggerEnter(Collider other)
     {
         // Scores 1 on every ball contact, whatever the open or closed state.
-        if (((1 << other.gameObject.layer) & LayerMask.GetMask("Ball", "Fireball")) == 0)
+        if (((1 << other.gameObject.layer) & LayerMask.GetMask(Def.MASK_BALL, Def.MASK_FIREBALL)) == 0)
         {
             return;
         }

@@ -285,7 +285,7 @@ public class ScrollController : MonoBehaviour, IPointerClickHandler, IPointerUpH
 
     public void refreshScroll() {
         // The stage count is fixed at 1000.
-        setScroll(1000);
+        setScroll(Def.MAX_STAGE);
     }
 
     private void init() {

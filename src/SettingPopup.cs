@@ -216,7 +216,7 @@ public class SettingPopup : UIScreen, IPointerClickHandler, IPointerDownHandler,
 
     public void showReview() {
         SoundManager.PlaySound(_soundButton);
-        Adapter.Instance.send(MESSAGE.MOREGAMES_GAME, "com.velrovo.throwball");
+        Adapter.Instance.send(MESSAGE.MOREGAMES_GAME, Def.PACKAGE_NAME);
     }
 
     public void showHelp() {

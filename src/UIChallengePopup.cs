@@ -27,7 +27,7 @@ public class UIChallengePopup : UIScreen {
     public void startChallenge() {
         close();
         GameManager.Instance.gameMode = GameManager.GameMode.CHALLENGE;
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.resetData();
         PlayerInfo.Instance.level = 1;

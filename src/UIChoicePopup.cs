@@ -159,7 +159,7 @@ public class UIChoicePopup : UIScreen {
         Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
         yield return new WaitForSecondsRealtime(0.4f);
         GameManager.Instance.gameMode = GameManager.GameMode.CHALLENGE;
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.resetData();
         PlayerInfo.Instance.level = 1;
@@ -183,7 +183,7 @@ public class UIChoicePopup : UIScreen {
         Game.Instance.ballManager.setBall(0, 3);
         Game.Instance.ballManager.setBall(1, 3);
         Game.Instance.ballManager.setPlayer(0);
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.mapTool.setTheme(GameManager.GameType.PANEL);
         Game.Instance.mapTool.setGround(GameManager.GameType.PANEL);

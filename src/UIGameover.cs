@@ -159,7 +159,7 @@ public class UIGameover : UIScreen
         // CHALLENGE.
         GameManager.Instance.gameMode = GameManager.GameMode.CHALLENGE;
 
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.resetData();
         // 첫 도전모드는 1레벨에서 시작
@@ -186,7 +186,7 @@ public class UIGameover : UIScreen
         Game.Instance.ballManager.setBall(1, 3);
 
         Game.Instance.ballManager.setPlayer(0);
-        Game.Instance.currentPlayer = 0;
+        Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
 
         Game.Instance.mapTool.setTheme(GameManager.GameType.PANEL);

@@ -39,17 +39,17 @@ public class UIGameoverMulti : MonoBehaviour
 
     void OnEnable()
     {
-        _win.SetActive(Game.Instance.isWin == 1);
-        _lose.SetActive(Game.Instance.isWin == -1);
-        _draw.SetActive(Game.Instance.isWin == 0);
+        _win.SetActive(Game.Instance.isWin == Def.WIN);
+        _lose.SetActive(Game.Instance.isWin == Def.LOSE);
+        _draw.SetActive(Game.Instance.isWin == Def.DRAW);
         _btnRematch.interactable = true;
 
-        if (Game.Instance.isWin == 1)
+        if (Game.Instance.isWin == Def.WIN)
         {
             SoundManager.PlaySound(_soundMultiWin);
             PlayerInfo.Instance.win++;
         }
-        else if (Game.Instance.isWin == -1)
+        else if (Game.Instance.isWin == Def.LOSE)
         {
             SoundManager.PlaySound(_soundMultiLose);
             PlayerInfo.Instance.lose++;
@@ -72,7 +72,7 @@ public class UIGameoverMulti : MonoBehaviour
         // A win pays twice the stake, doubled again during an event bet; for example a 100 stake
         // pays 200, or 400 with the event. A draw refunds the stake and a loss pays nothing.
         int rewardGold = 0;
-        if (Game.Instance.isWin == 1)
+        if (Game.Instance.isWin == Def.WIN)
         {
             rewardGold = Game.Instance.bettingPrice * 2;
             if (Game.Instance.isEventBetting)
@@ -80,7 +80,7 @@ public class UIGameoverMulti : MonoBehaviour
                 rewardGold *= 2;
             }
         }
-        else if (Game.Instance.isWin == 0)
+        else if (Game.Instance.isWin == Def.DRAW)
         {
             rewardGold = Game.Instance.bettingPrice;
         }
@@ -88,16 +88,16 @@ public class UIGameoverMulti : MonoBehaviour
         // The label starts at 0, presumably for the coins to count it up.
         _reward.text = string.Format("{0}", 0);
 
-        if (Game.Instance.isWin == 1) 
+        if (Game.Instance.isWin == Def.WIN) 
         {
             PlayerInfo.Instance.gold += rewardGold;
         } 
-        else if (Game.Instance.isWin == 0) 
+        else if (Game.Instance.isWin == Def.DRAW) 
         {
             PlayerInfo.Instance.gold += Game.Instance.bettingPrice;
         }
 
-        if (Game.Instance.isWin != -1)
+        if (Game.Instance.isWin != Def.LOSE)
         {
             // Each coin i carries a tenth of the reward times i+1; with a 200 reward that gives
             // 20, 40, 60 and so on. Integer division makes this 0 for rewards under 10.

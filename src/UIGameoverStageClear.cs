@@ -138,7 +138,7 @@ public class UIGameoverStageClear : MonoBehaviour
         SoundManager.PlaySound(_soundButton);
         // Agreeing to review sets the count to 0 so the popup never reappears.
         PlayerInfo.Instance.reviewVisibleCount = 0;
-        Adapter.Instance.send(MESSAGE.MOREGAMES_GAME, "com.velrovo.throwball");
+        Adapter.Instance.send(MESSAGE.MOREGAMES_GAME, Def.PACKAGE_NAME);
 
         _reviewPopup.SetActive(false);
     }

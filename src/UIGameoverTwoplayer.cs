@@ -25,15 +25,15 @@ public class UIGameoverTwoplayer : MonoBehaviour
 
     void OnEnable()
     {
-        _win.SetActive(Game.Instance.isWin == 1);
-        _lose.SetActive(Game.Instance.isWin == -1);
-        _draw.SetActive(Game.Instance.isWin == 0);
+        _win.SetActive(Game.Instance.isWin == Def.WIN);
+        _lose.SetActive(Game.Instance.isWin == Def.LOSE);
+        _draw.SetActive(Game.Instance.isWin == Def.DRAW);
 
-        if (Game.Instance.isWin == 1)
+        if (Game.Instance.isWin == Def.WIN)
         {
             SoundManager.PlaySound(_soundTwoWin);
         }
-        else if (Game.Instance.isWin == -1)
+        else if (Game.Instance.isWin == Def.LOSE)
         {
             SoundManager.PlaySound(_soundTwoWin);
         }

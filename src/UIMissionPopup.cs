@@ -123,8 +123,8 @@ public class UIMissionPopup : UIScreen
         SoundManager.PlaySound(_soundGameStart);
 
         // Levels 1 and 6 show the FIRST tutorial once the briefing closes.
-        if (PlayerInfo.Instance.level == 1
-            || PlayerInfo.Instance.level == 6)
+        if (PlayerInfo.Instance.level == Def.TUTORIAL_THROW
+            || PlayerInfo.Instance.level == Def.TUTORIAL_POWER)
         {
             UIManager.Instance.showPopup("TutorialPopup", (int)GameManager.TutorialType.FIRST, true);
         }

@@ -72,7 +72,7 @@ public class UIMoregames : MonoBehaviour {
     void Update(){
         
         if( Input.GetKeyDown(KeyCode.Escape)){
-			UIManager.Instance.changeScene("GameScene");
+			UIManager.Instance.changeScene(Def.SCENE_MAIN);
 		}
     }
 

@@ -125,6 +125,6 @@ public class ButtonManager : MonoBehaviour {
         Game.Instance.currentPlayer = Def.PLAYER_1;
         Game.Instance.ballManager.setPlayer(0);
         Game.Instance.mapTool.load(_number);
-        UIManager.Instance.switchScreen("IngameScene", 0);
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME, 0);
     }
 }

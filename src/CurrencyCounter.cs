@@ -54,10 +54,10 @@ public class CurrencyCounter : MonoBehaviour {
     public void onClick() {
         switch (_type) {
             case CurrencyType.DIAMOND:
-                UIManager.Instance.showPopup("ShopPopup", 0, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_SHOP, 0, true);
                 break;
             case CurrencyType.GOLD:
-                UIManager.Instance.showPopup("ShopPopup", 1, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_SHOP, 1, true);
                 break;
         }
     }

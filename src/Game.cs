@@ -343,7 +343,7 @@ public class Game : MonoBehaviour {
 
 		if (checkClear()) {
 			if (GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE) {
-				UIManager.Instance.showPopup("ChallengeClearPopup", 0, true);
+				UIManager.Instance.showPopup(UIScreens.POPUP_CHALLENGE_CLEAR, 0, true);
 				ballManager.setChallengeScore ();
 			} else {
 
@@ -351,23 +351,23 @@ public class Game : MonoBehaviour {
 				isGameOverPopup = true;
 
 				isWin = Def.WIN;
-				UIManager.Instance.showPopup("GameoverPopup", 0, true);
+				UIManager.Instance.showPopup(UIScreens.POPUP_GAMEOVER, 0, true);
 			}
 		} else if (!checkPlayAble()) {
 
 			if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE || GameManager.Instance.gameMode == GameManager.GameMode.CHALLENGE) {
 				isWin = Def.LOSE;
 
-				UIManager.Instance.showPopup("ContinuePopup", 0, true);
+				UIManager.Instance.showPopup(UIScreens.POPUP_CONTINUE, 0, true);
 			} else if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI) {
 					if (!isGameOver) {
 						// The result is kept if the game already ended some other way.
 						isWin = score == enemyScore ? Def.DRAW : score > enemyScore ? Def.WIN : Def.LOSE;
 					}
-					UIManager.Instance.showPopup("GameoverPopup", 0, true);
+					UIManager.Instance.showPopup(UIScreens.POPUP_GAMEOVER, 0, true);
 			} else {
 				isWin = score == enemyScore ? Def.DRAW : score > enemyScore ? Def.WIN : Def.LOSE;
-				UIManager.Instance.showPopup("GameoverPopup", 0, true);
+				UIManager.Instance.showPopup(UIScreens.POPUP_GAMEOVER, 0, true);
 			}
 			 
 			 isGameOver = true;
@@ -451,9 +451,9 @@ public class Game : MonoBehaviour {
 		isShoot = false;
 
 		if(isTimeUp)
-			UIManager.Instance.showPopup("TimeoverPopup", 0, true);
+			UIManager.Instance.showPopup(UIScreens.POPUP_TIMEUP, 0, true);
 		else
-			UIManager.Instance.showPopup("TurnPopup", 0, true);
+			UIManager.Instance.showPopup(UIScreens.POPUP_TURN_ALERT, 0, true);
 
 		playTime = 0;
 		ballManager.setPlayer(isMyTurn ? 0 : 1);

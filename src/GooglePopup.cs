@@ -190,7 +190,7 @@ public class GooglePopup : UIScreen, IPointerClickHandler, IEventSystemHandler, 
 	public void multiplay()
 	{
 		SoundManager.PlaySound(_soundButton, 1f);
-		UIManager.Instance.showPopup("MultiPopup", 0, true);
+		UIManager.Instance.showPopup(UIScreens.POPUP_MULTI, 0, true);
 	}
 
 	public void showAchievement()

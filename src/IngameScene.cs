@@ -12,7 +12,7 @@ public class IngameScene : UIScreen
         GameManager.Instance.gamePlayCount++;
         if (GameManager.Instance.gameMode == GameManager.GameMode.STAGE)
         {
-            UIManager.Instance.showPopup("MissionPopup");
+            UIManager.Instance.showPopup(UIScreens.POPUP_MISSION);
         }
     }
 
@@ -23,7 +23,7 @@ public class IngameScene : UIScreen
     {
         if (GameManager.Instance.gameMode != GameManager.GameMode.MULTI)
         {
-            UIManager.Instance.showPopup("PausePopup");
+            UIManager.Instance.showPopup(UIScreens.POPUP_PAUSE);
         }
         return true;
     }

@@ -191,9 +191,9 @@ public class ItemCounter : MonoBehaviour {
         } else {
             // The out-of-diamonds popup has a separate two-player variant.
             if (GameManager.Instance.gameMode == GameManager.GameMode.TWO_PLAYER) {
-                UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_DIAMOND, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_CHOICE, (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_DIAMOND, true);
             } else {
-                UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_DIAMOND_INGAME, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_CHOICE, (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_DIAMOND_INGAME, true);
             }
         }
 

@@ -14,13 +14,13 @@ public class MainScene : UIScreen
         {
             PlayerInfo.Instance.attendanceDay++;
             PlayerInfo.Instance.lastTimeReward = DateTime.Now.Ticks;
-            UIManager.Instance.showPopup("AttendancePopup");
+            UIManager.Instance.showPopup(UIScreens.POPUP_ATTENDANCE);
         }
     }
 
     public override bool backkey()
     {
-        UIManager.Instance.showPopup("QuitPopup");
+        UIManager.Instance.showPopup(UIScreens.POPUP_QUIT_APPLICATION);
         return true;
     }
 
@@ -46,6 +46,6 @@ public class MainScene : UIScreen
         GameObject multiPanel = Game.Instance.obstacleManager.createObstacle(Obstacle.ObstacleType.MULTI_PANEL, new Vector3(0.0f, 1.0f, 13.0f), Vector3.zero, Vector3.one, Vector3.zero, 0, 0.0f, 0.0f);
         Game.Instance._multiPanel = multiPanel.GetComponent<MultiPanel>();
         Adapter.Instance.send(MESSAGE.HIDE_ADMOB_BANNER);
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 }

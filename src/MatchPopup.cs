@@ -159,7 +159,7 @@ public class MatchPopup : UIScreen
 		}
 		Game.Instance.wind = wind;
 		UIManager.Instance.closeAllPopup();
-		UIManager.Instance.switchScreen("IngameScene", 0);
+		UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME, 0);
 	}
 
 	public void matchCancel()

@@ -17,11 +17,11 @@ public class PausePopup : UIScreen {
 
     public void gotoMain() {
         SoundManager.PlaySound(_soundButton);
-        UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.GOTO_MAIN);
+        UIManager.Instance.showPopup(UIScreens.POPUP_CHOICE, (int)UIChoicePopup.POPUP_TYPE.GOTO_MAIN);
     }
 
     public void retry() {
         SoundManager.PlaySound(_soundButton);
-        UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.RETRY);
+        UIManager.Instance.showPopup(UIScreens.POPUP_CHOICE, (int)UIChoicePopup.POPUP_TYPE.RETRY);
     }
 }

@@ -103,7 +103,7 @@ public class SettingPopup : UIScreen, IPointerClickHandler, IPointerDownHandler,
             _rewardPopup.gameObject.SetActive(true);
             PlayerInfo.Instance.reward = -1;
         } else if (PlayerInfo.Instance.reward == 0) {
-            UIManager.Instance.showPopup("AlertPopup", (int)UIAlertPopup.POPUP_TYPE.REWARD_FAIL);
+            UIManager.Instance.showPopup(UIScreens.POPUP_ALERT, (int)UIAlertPopup.POPUP_TYPE.REWARD_FAIL);
             PlayerInfo.Instance.reward = -1;
         }
     }
@@ -231,7 +231,7 @@ public class SettingPopup : UIScreen, IPointerClickHandler, IPointerDownHandler,
 
     public void showGdpr() {
         SoundManager.PlaySound(_soundButton);
-        UIManager.Instance.showPopup("GdprPopup", 0, true);
+        UIManager.Instance.showPopup(UIScreens.POPUP_GDPR, 0, true);
     }
 
     public void OnPointerClick(PointerEventData eventData)

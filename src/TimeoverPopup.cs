@@ -22,6 +22,6 @@ public class TimeoverPopup : UIScreen {
         // Realtime wait is required because timeScale is 0 here.
         yield return new WaitForSecondsRealtime(1.0f);
         closeWithoutSound();
-        UIManager.Instance.showPopup("TurnPopup", 0, true);
+        UIManager.Instance.showPopup(UIScreens.POPUP_TURN_ALERT, 0, true);
     }
 }

@@ -36,6 +36,6 @@ public class UIChallengeClearPopup : UIScreen {
         // Level is raised before loading so the next challenge map is fetched.
         PlayerInfo.Instance.level++;
         Game.Instance.mapTool.load(GameManager.Instance.getChallengeIndex(PlayerInfo.Instance.level));
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 }

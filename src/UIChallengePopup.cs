@@ -32,6 +32,6 @@ public class UIChallengePopup : UIScreen {
         Game.Instance.resetData();
         PlayerInfo.Instance.level = 1;
         Game.Instance.mapTool.load(GameManager.Instance.getChallengeIndex(PlayerInfo.Instance.level));
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 }

@@ -92,15 +92,15 @@ public class UIChoicePopup : UIScreen {
                 closeWithoutSound();
                 // The number passed to the shop pop-up is 0, 3 or 1 depending on which shortage
                 // type raised it.
-                UIManager.Instance.showPopup("ShopPopup", 0, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_SHOP, 0, true);
                 break;
             case POPUP_TYPE.NOT_ENUF_DIAMOND_INGAME:
                 closeWithoutSound();
-                UIManager.Instance.showPopup("ShopPopup", 3, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_SHOP, 3, true);
                 break;
             case POPUP_TYPE.NOT_ENUF_GOLD:
                 closeWithoutSound();
-                UIManager.Instance.showPopup("ShopPopup", 1, true);
+                UIManager.Instance.showPopup(UIScreens.POPUP_SHOP, 1, true);
                 break;
             default:
                 break;
@@ -123,7 +123,7 @@ public class UIChoicePopup : UIScreen {
         Game.Instance.mapTool.clearObstalce();
         Game.Instance.ballManager.reset();
         UIManager.Instance.closeAllPopup();
-        UIManager.Instance.switchScreen("MainScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_MAIN);
     }
     /// <summary>
     /// Picks the restart path by game mode; any mode other than STAGE or TWO_PLAYER restarts as a
@@ -153,7 +153,7 @@ public class UIChoicePopup : UIScreen {
         Game.Instance.mapTool.load(PlayerInfo.Instance.level);
         Adapter.Instance.send(MESSAGE.HIDE_ADMOB_MIDDLE);
         Adapter.Instance.send(MESSAGE.SHOW_ADMOB_BANNER);
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
     private IEnumerator retryChallenge() {
         Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
@@ -167,7 +167,7 @@ public class UIChoicePopup : UIScreen {
         UIManager.Instance.closeAllPopup();
         Adapter.Instance.send(MESSAGE.HIDE_ADMOB_MIDDLE);
         Adapter.Instance.send(MESSAGE.SHOW_ADMOB_BANNER);
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
     /// <summary>
     /// Rebuilds a two-player match: 3 balls per player, panel theme and ground, and a new multi
@@ -193,6 +193,6 @@ public class UIChoicePopup : UIScreen {
         Adapter.Instance.send(MESSAGE.HIDE_ADMOB_MIDDLE);
         // Two-player play runs with no banner, unlike the other retry paths.
         Adapter.Instance.send(MESSAGE.HIDE_ADMOB_BANNER);
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 }

@@ -127,7 +127,7 @@ public class UIContinuePopup : UIScreen {
     public void closePopup()
     {
         close();
-        UIManager.Instance.showPopup("GameoverPopup", 0, true);
+        UIManager.Instance.showPopup(UIScreens.POPUP_GAMEOVER, 0, true);
     }
 
     /// <summary>
@@ -180,6 +180,6 @@ public class UIContinuePopup : UIScreen {
     {
         SoundManager.PlaySound(_soundButton);
         // Opens the shop with the same value 3 the in-game diamond-shortage path uses.
-        UIManager.Instance.showPopup("ShopPopup", 3);
+        UIManager.Instance.showPopup(UIScreens.POPUP_SHOP, 3);
     }
 }

@@ -109,7 +109,7 @@ public class UIGameover : UIScreen
         Game.Instance.ballManager.reset();
 
         UIManager.Instance.closeAllPopup();
-        UIManager.Instance.switchScreen("MainScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_MAIN);
     }
 
     public void retry()
@@ -147,7 +147,7 @@ public class UIGameover : UIScreen
         Game.Instance.mapTool.load(PlayerInfo.Instance.level);
 
         closeWithoutSound();
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 
     IEnumerator retryChallenge() 
@@ -169,7 +169,7 @@ public class UIGameover : UIScreen
         Game.Instance.mapTool.load(GameManager.Instance.getChallengeIndex(PlayerInfo.Instance.level));
 
         closeWithoutSound();
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 
     IEnumerator retryTwoPlayer()
@@ -200,7 +200,7 @@ public class UIGameover : UIScreen
         Game.Instance._multiPanel = multiPanel.GetComponent<MultiPanel>();
 
         closeWithoutSound();
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 
     public void rematch()
@@ -234,7 +234,7 @@ public class UIGameover : UIScreen
         Game.Instance.reset();
 
         closeWithoutSound();
-        UIManager.Instance.switchScreen("IngameScene");
+        UIManager.Instance.switchScreen(UIScreens.SCREEN_INGAME);
     }
 
     public void share()

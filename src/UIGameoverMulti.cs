@@ -167,7 +167,7 @@ public class UIGameoverMulti : MonoBehaviour
             }
             Game.Instance.wind = power;
 
-            UIManager.Instance.showScreen("IngameScene");
+            UIManager.Instance.showScreen(UIScreens.SCREEN_INGAME);
         }
     }
 

@@ -126,7 +126,7 @@ public class UIMissionPopup : UIScreen
         if (PlayerInfo.Instance.level == Def.TUTORIAL_THROW
             || PlayerInfo.Instance.level == Def.TUTORIAL_POWER)
         {
-            UIManager.Instance.showPopup("TutorialPopup", (int)GameManager.TutorialType.FIRST, true);
+            UIManager.Instance.showPopup(UIScreens.POPUP_TUTORIAL, (int)GameManager.TutorialType.FIRST, true);
         }
 
         StopAllCoroutines();

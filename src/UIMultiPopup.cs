@@ -84,7 +84,7 @@ public class UIMultiPopup : UIScreen
 
         if (PlayerInfo.Instance.gold < _bettingPrices[index])
         {
-            UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_GOLD);
+            UIManager.Instance.showPopup(UIScreens.POPUP_CHOICE, (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_GOLD);
 
             return;
         }
@@ -105,6 +105,6 @@ public class UIMultiPopup : UIScreen
             // multi info.
             Adapter.Instance.send(MESSAGE.SIGNIN, 13, GameManager.Instance.myMultiInfo);
         }
-        UIManager.Instance.showPopup("MatchPopup");
+        UIManager.Instance.showPopup(UIScreens.POPUP_MATCH);
     }
 }

@@ -1,6 +1,5 @@
 /// <summary>
-/// Names passed to UIManager. "MultiPopup" and "IngameScene" are also written as literals in the
-/// popups, so renaming a value here means updating those strings too.
+/// Names passed to UIManager, which finds each screen and popup by its object's name.
 /// </summary>
 public class UIScreens
 {

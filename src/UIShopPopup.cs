@@ -63,6 +63,6 @@ public class UIShopPopup : UIScreen
 
     public void showNeedGoldPopup()
     {
-        UIManager.Instance.showPopup("ChoicePopup", (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_GOLD);
+        UIManager.Instance.showPopup(UIScreens.POPUP_CHOICE, (int)UIChoicePopup.POPUP_TYPE.NOT_ENUF_GOLD);
     }
 }

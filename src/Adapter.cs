@@ -336,7 +336,7 @@ public class Adapter : MonoBehaviour
             GameManager.Instance.enemyNational = national;
         }
 
-        int ballType = (int)secondData[2];
+        int ballType = secondData[2];
         if(ballType >= Def.BALL_PRODUCT_COUNT)
         {
             ballType = Def.BALL_PRODUCT_COUNT - 1;

@@ -146,7 +146,7 @@ public class Game : MonoBehaviour {
 							ReplaySystem.Instance._targetIndex.Clear();
 							for (int i = 0; i < count; i++) {
 
-								ReplaySystem.Instance._targetIndex.Add((int)data[31 + i]);
+								ReplaySystem.Instance._targetIndex.Add(data[31 + i]);
 							}
 							Debug.Log("shoot multi ball");
 							ReplaySystem.Instance.replay();
@@ -171,7 +171,7 @@ public class Game : MonoBehaviour {
 			UUID.M_Create_UUID();
 			break;
 		case KeyCode.W:
-			byte si = (byte)0x01;
+			byte si = 0x01;
 			string dataString = string.Format("{0,2:X2}", si);
 			Debug.Log("data : " + dataString);
 

@@ -88,21 +88,21 @@ public class GooglePopup : UIScreen, IPointerClickHandler, IEventSystemHandler, 
 			_imgAchi.sprite = _sprAchi_ko;
 			_imgLeader.sprite = _sprLeader_ko;
 			// The button toggles, so a signed-in user sees the sign-out image.
-			_imgSignin.sprite = ((!GameManager.Instance.isSignin) ? _sprSignIn_ko : _sprSignOut_ko);
+			_imgSignin.sprite = GameManager.Instance.isSignin ? _sprSignOut_ko : _sprSignIn_ko;
 		}
 		else if (GameManager.Instance.myLanguage.Equals("ja"))
 		{
 			_imgMulti.sprite = _sprMulti_ja;
 			_imgAchi.sprite = _sprAchi_ja;
 			_imgLeader.sprite = _sprLeader_ja;
-			_imgSignin.sprite = ((!GameManager.Instance.isSignin) ? _sprSignIn_ja : _sprSignOut_ja);
+			_imgSignin.sprite = GameManager.Instance.isSignin ? _sprSignOut_ja : _sprSignIn_ja;
 		}
 		else
 		{
 			_imgMulti.sprite = _sprMulti_en;
 			_imgAchi.sprite = _sprAchi_en;
 			_imgLeader.sprite = _sprLeader_en;
-			_imgSignin.sprite = ((!GameManager.Instance.isSignin) ? _sprSignIn_en : _sprSignOut_en);
+			_imgSignin.sprite = GameManager.Instance.isSignin ? _sprSignOut_en : _sprSignIn_en;
 		}
 		StartCoroutine(slideIn());
 	}
@@ -115,15 +115,15 @@ public class GooglePopup : UIScreen, IPointerClickHandler, IEventSystemHandler, 
 	{
 		if (GameManager.Instance.myLanguage.Equals("ko"))
 		{
-			_imgSignin.sprite = ((!GameManager.Instance.isSignin) ? _sprSignIn_ko : _sprSignOut_ko);
+			_imgSignin.sprite = GameManager.Instance.isSignin ? _sprSignOut_ko : _sprSignIn_ko;
 		}
 		else if (GameManager.Instance.myLanguage.Equals("ja"))
 		{
-			_imgSignin.sprite = ((!GameManager.Instance.isSignin) ? _sprSignIn_ja : _sprSignOut_ja);
+			_imgSignin.sprite = GameManager.Instance.isSignin ? _sprSignOut_ja : _sprSignIn_ja;
 		}
 		else
 		{
-			_imgSignin.sprite = ((!GameManager.Instance.isSignin) ? _sprSignIn_en : _sprSignOut_en);
+			_imgSignin.sprite = GameManager.Instance.isSignin ? _sprSignOut_en : _sprSignIn_en;
 		}
 	}
 
@@ -250,8 +250,8 @@ public class GooglePopup : UIScreen, IPointerClickHandler, IEventSystemHandler, 
 	{
 		// Distance is measured from the press point. Only leftward drags count, and the repeated
 		// drag events after closing starts are ignored by _closeAble.
-		float num = eventData.position.x - _touchBeganX;
-		if (num <= -100f)
+		float range = eventData.position.x - _touchBeganX;
+		if (range <= -100f)
 		{
 			closePopup();
 		}

@@ -738,7 +738,7 @@ public class Maptool : MonoBehaviour
     }
 
     /// <summary>
-    /// Spawns falling parachutes for as long as the game mode stays at its default value. The
+    /// Spawns falling parachutes for as long as the game mode stays STAGE. The
     /// interval and the set of allowed group sizes each depend on how far playTime has progressed
     /// through _limit.
     /// </summary>
@@ -750,8 +750,8 @@ public class Maptool : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
 
-            // Any mode other than the default ends the spawner for good.
-            if (GameManager.Instance.gameMode != default(GameManager.GameMode))
+            // Any mode other than STAGE ends the spawner for good.
+            if (GameManager.Instance.gameMode != GameManager.GameMode.STAGE)
             {
                 break;
             }
@@ -873,7 +873,7 @@ public class Maptool : MonoBehaviour
                 {
                     v++;
                 }
-                float valx = 0.15f + ((float)v * 0.0875f);
+                float valx = 0.15f + (v * 0.0875f);
 
                 rndPosList.RemoveAt(r);
 
@@ -937,7 +937,7 @@ public class Maptool : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
 
-            if (GameManager.Instance.gameMode != default(GameManager.GameMode))
+            if (GameManager.Instance.gameMode != GameManager.GameMode.STAGE)
             {
                 break;
             }

@@ -38,8 +38,8 @@ public class MatchPopup : UIScreen
 		string path = $"flag/{GameManager.Instance.myNational}";
 		_myFlag.sprite = Resources.Load<Sprite>(path);
 		_enemyFlag[0].sprite = Resources.Load<Sprite>("flag/none");
-		int num = Random.Range(0, flagList.Length);
-		path = $"flag/{flagList[num]}";
+		int index = Random.Range(0, flagList.Length);
+		path = $"flag/{flagList[index]}";
 		_enemyFlag[1].sprite = Resources.Load<Sprite>(path);
 		_enemyName.text = "Player";
 		StartCoroutine(setRandomFlag());
@@ -77,7 +77,7 @@ public class MatchPopup : UIScreen
 				pos = _enemyFlag[j].rectTransform.anchoredPosition;
 				// Flags sit one height apart and slide down one height. With a height of 100 and
 				// percent 0.5, slot 0 is at -50 and slot 1 at 50.
-				pos.y = _enemyFlag[j].rectTransform.sizeDelta.y * (float)j - _enemyFlag[j].rectTransform.sizeDelta.y * percent;
+				pos.y = _enemyFlag[j].rectTransform.sizeDelta.y * j - _enemyFlag[j].rectTransform.sizeDelta.y * percent;
 				_enemyFlag[j].rectTransform.anchoredPosition = pos;
 			}
 			if (percent >= 1f)
@@ -89,20 +89,20 @@ public class MatchPopup : UIScreen
 				for (int k = 0; k < _enemyFlag.Length; k++)
 				{
 					pos = _enemyFlag[k].rectTransform.anchoredPosition;
-					pos.y = _enemyFlag[k].rectTransform.sizeDelta.y * (float)k;
+					pos.y = _enemyFlag[k].rectTransform.sizeDelta.y * k;
 					_enemyFlag[k].rectTransform.anchoredPosition = pos;
 				}
 				if (GameManager.Instance.isMatching)
 				{
 					isRandomFinish = true;
-					string path2 = $"flag/{GameManager.Instance.enemyNational}";
-					_enemyFlag[1].sprite = Resources.Load<Sprite>(path2);
+					string path = $"flag/{GameManager.Instance.enemyNational}";
+					_enemyFlag[1].sprite = Resources.Load<Sprite>(path);
 				}
 				else
 				{
-					int num2 = Random.Range(0, flagList.Length);
-					string path2 = $"flag/{flagList[num2]}";
-					_enemyFlag[1].sprite = Resources.Load<Sprite>(path2);
+					int index = Random.Range(0, flagList.Length);
+					string path = $"flag/{flagList[index]}";
+					_enemyFlag[1].sprite = Resources.Load<Sprite>(path);
 				}
 			}
 			yield return null;
@@ -117,7 +117,7 @@ public class MatchPopup : UIScreen
 			for (int i = 0; i < _enemyFlag.Length; i++)
 			{
 				pos = _enemyFlag[i].rectTransform.anchoredPosition;
-				pos.y = _enemyFlag[i].rectTransform.sizeDelta.y * (float)i - _enemyFlag[i].rectTransform.sizeDelta.y * percent;
+				pos.y = _enemyFlag[i].rectTransform.sizeDelta.y * i - _enemyFlag[i].rectTransform.sizeDelta.y * percent;
 				_enemyFlag[i].rectTransform.anchoredPosition = pos;
 			}
 			yield return null;

@@ -28,7 +28,7 @@ public class RTarget : Obstacle
     private GameObject _effectHit;
     
     private RTargetState _state;
-    private float _spinTime = new float();
+    private float _spinTime = 0f;
 
     bool _isPingPong = false;
     float _moveTime = 0f;
@@ -53,7 +53,7 @@ public class RTarget : Obstacle
     {
         base.reset();
 
-        _spinTime = new float();
+        _spinTime = 0f;
         _moveTime = 0f;
         // Reset always starts the target closed, so the random check below changes nothing.
         _state = RTargetState.CLOSE;
@@ -81,7 +81,7 @@ public class RTarget : Obstacle
                 // the target never pauses.
                 if (_spinTime >= OPEN_DURATION)
                 {
-                    _spinTime = new float();
+                    _spinTime = 0f;
                     _state = RTargetState.CLOSING;
                 }
                 break;
@@ -90,7 +90,7 @@ public class RTarget : Obstacle
                 transform.eulerAngles = Vector3.Lerp(new Vector3(0f, -90f, 0), Vector3.zero, _spinTime / SPIN_DURATION);
                 if (_spinTime >= SPIN_DURATION)
                 {
-                    _spinTime = new float();
+                    _spinTime = 0f;
                     _state = RTargetState.OPEN;
                 }
                 break;
@@ -98,7 +98,7 @@ public class RTarget : Obstacle
             case RTargetState.CLOSE:
                 if (_spinTime >= CLOSE_DURATION)
                 {
-                    _spinTime = new float();
+                    _spinTime = 0f;
                     _state = RTargetState.OPENING;
                 }
                 break;
@@ -107,7 +107,7 @@ public class RTarget : Obstacle
                 transform.eulerAngles = Vector3.Lerp(Vector3.zero, new Vector3(0f, -90f, 0), _spinTime / SPIN_DURATION);
                 if (_spinTime >= SPIN_DURATION)
                 {
-                    _spinTime = new float();
+                    _spinTime = 0f;
                     _state = RTargetState.CLOSE;
                 }
                 break;

@@ -44,16 +44,16 @@ public class ShopTabSwipeHandler : MonoBehaviour
 		}
 		if (_touchBeganX >= 0f && _touchBeganY >= 0f)
 		{
-			float num = position.x - _touchBeganX;
-			float num2 = position.y - _touchBeganY;
+			float rangeX = position.x - _touchBeganX;
+			float rangeY = position.y - _touchBeganY;
 			// A vertical move of 150 px or more drops the gesture, so a mostly vertical drag never
 			// changes tabs.
-			if (num2 >= 150f || num2 <= -150f)
+			if (rangeY >= 150f || rangeY <= -150f)
 			{
 				_touchBeganX = -1f;
 				_touchBeganY = -1f;
 			}
-			else if (num >= 150f)
+			else if (rangeX >= 150f)
 			{
 				_touchBeganX = -1f;
 				_touchBeganY = -1f;
@@ -66,7 +66,7 @@ public class ShopTabSwipeHandler : MonoBehaviour
 					_shopPopup.showGoldTab();
 				}
 			}
-			else if (num <= -150f)
+			else if (rangeX <= -150f)
 			{
 				_touchBeganX = -1f;
 				_touchBeganY = -1f;

@@ -65,7 +65,7 @@ public class StampEffect : MonoBehaviour
 		while (percent < 1f)
 		{
 			// Unscaled time lets the stamp play while Time.timeScale is 0.
-			time = ((!_isRealTime) ? (time + Time.deltaTime) : (time + Time.unscaledDeltaTime));
+			time += _isRealTime ? Time.unscaledDeltaTime : Time.deltaTime;
 			percent = time / _duration;
 			switch (_easyType)
 			{

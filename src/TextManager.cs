@@ -10,7 +10,7 @@ public class TextManager : MonoBehaviour
 	{
 		// Only VERSION is filled. The enum value itself is the localization key.
 		Text component = GetComponent<Text>();
-		if (!(component == null))
+		if (component != null)
 		{
 			switch (_type)
 			{

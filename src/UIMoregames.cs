@@ -18,8 +18,6 @@ public class UIMoregames : MonoBehaviour {
         // Twelve entries matches both grid layouts: 2 by 6 and 4 by 3.
         MoreManager.IconInfo[] iconList = new MoreManager.IconInfo[12];
         MoreManager.MoreEtcImgInfo etcImgInfo = new MoreManager.MoreEtcImgInfo ();
-        float x = (float)Screen.width;
-        float y = (float)Screen.height;
         int[] nhCol = { 2, 4 };
         int[] nwRow = { 6, 3 };
         // m_cScreen picks the layout, so it must be 0 or 1 to index nhCol and nwRow.

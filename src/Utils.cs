@@ -59,9 +59,9 @@ public class Utils : MonoBehaviour {
 			{
 				float num = 0;
 				if (numUnit [i]._number > 0)
-					num = (float)number / (float)numUnit [i]._divideNumber;
+					num = (float)number / numUnit [i]._divideNumber;
 				else
-					num = (float)number;
+					num = number;
 
 				retVal = string.Format ("{0:0.##}{1}", num, numUnit [i]._unit);
 				break;

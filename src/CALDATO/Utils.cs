@@ -113,7 +113,7 @@ namespace CALDATO
                     if (unitList[i]._number > 0)
                     {
                         // Integer division drops the remainder, so the label rounds down.
-                        num = (long)number / unitList[i]._divideNumber;
+                        num = number / unitList[i]._divideNumber;
                     }
                     else
                     {

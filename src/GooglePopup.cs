@@ -203,7 +203,7 @@ public class GooglePopup : UIScreen, IPointerClickHandler, IEventSystemHandler, 
 		}
 		else
 		{
-			Adapter.Instance.send(MESSAGE.SIGNIN, 31);
+			Adapter.Instance.send(MESSAGE.SIGNIN, (int)MESSAGE.SHOW_ACHIEVEMENTS);
 		}
 	}
 
@@ -216,7 +216,7 @@ public class GooglePopup : UIScreen, IPointerClickHandler, IEventSystemHandler, 
 		}
 		else
 		{
-			Adapter.Instance.send(MESSAGE.SIGNIN, 32);
+			Adapter.Instance.send(MESSAGE.SIGNIN, (int)MESSAGE.SHOW_LEADERBOARDS);
 		}
 	}
 

@@ -101,9 +101,9 @@ public class UIMultiPopup : UIScreen
         }
         else
         {
-            // When signed out, the request goes through sign-in with code 13 and this player's
-            // multi info.
-            Adapter.Instance.send(MESSAGE.SIGNIN, 13, GameManager.Instance.myMultiInfo);
+            // When signed out, the request goes through sign-in with the MULTIPLAY code and this
+            // player's multi info.
+            Adapter.Instance.send(MESSAGE.SIGNIN, (int)MESSAGE.MULTIPLAY, GameManager.Instance.myMultiInfo);
         }
         UIManager.Instance.showPopup(UIScreens.POPUP_MATCH);
     }

@@ -249,12 +249,12 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            int temp = challengeIndexes[10] + level - 11;
-            if (temp > challengeIndexes[11])
+            int index = challengeIndexes[10] + level - 11;
+            if (index > challengeIndexes[11])
             {
                 return challengeIndexes[12];
             }
-            return temp;
+            return index;
         }
     }
 

@@ -145,18 +145,18 @@ public class MultiPanel : Obstacle
 
     public int getRandomNumberIndex()
     {
-        List<int> highNumIndexs = new List<int>();
+        List<int> activeIndexes = new List<int>();
         for (int i = 0; i < _plates.Length; i++)
         {
             if (_plates[i].gameObject.activeSelf == false)
             {
                 continue;
             }
-            highNumIndexs.Add(_plates[i]._index);
+            activeIndexes.Add(_plates[i]._index);
         }
         // If no plate is active, Count is 0 and the indexer throws.
-        int index_ = UnityEngine.Random.Range(0, highNumIndexs.Count);
-        return highNumIndexs[index_];
+        int index = UnityEngine.Random.Range(0, activeIndexes.Count);
+        return activeIndexes[index];
     }
 
     public Vector3 getTargetPos(int index)

@@ -813,7 +813,7 @@ public class PlayerInfo : MonoBehaviour {
 	}
 	#endregion
 	
-	#region LeaderBought
+	#region Leaderboard
 	public	void				submitAllLeaderboards ()
 	{
 		Adapter.Instance.send ( MESSAGE.LEADER_UPLOAD, "LEADERBOARD_TOTAL_STAR_ID", totalStar );

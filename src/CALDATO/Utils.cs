@@ -158,7 +158,7 @@ namespace CALDATO
         /// </summary>
         public static bool loadTextureFromFile(ref Image image, string path)
         {
-            Texture2D yourTexture = null;
+            Texture2D texture = null;
 
             if (System.IO.File.Exists(path) == true)
             {
@@ -169,17 +169,17 @@ namespace CALDATO
                 {
                     // Starting size is a placeholder, since LoadImage resizes the texture to the
                     // image.
-                    yourTexture = new Texture2D(2, 2);
+                    texture = new Texture2D(2, 2);
 
-                    if (yourTexture.LoadImage(pngBytes) == false)
+                    if (texture.LoadImage(pngBytes) == false)
                     {
                         return false;
                     }
 
-                    yourTexture.filterMode = FilterMode.Bilinear;
+                    texture.filterMode = FilterMode.Bilinear;
 
                     // Pivot at the centre of a sprite covering the whole texture.
-                    image.sprite = Sprite.Create(yourTexture, new Rect(0.0f, 0.0f, yourTexture.width, yourTexture.height), new Vector2(0.5f, 0.5f));
+                    image.sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
                     return true;
                 }
